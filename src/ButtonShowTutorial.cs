@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ButtonShowTutorial : MonoBehaviour
+{
+    void OnClick()
+    {
+        // Opens the tutorial on click.
+        HideIfLoginedToSocial.ShowTutorial();
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public abstract class InstanceBehaviour : MonoBehaviour, IInstance {
+    public virtual void Awake() {
+        // Registers under the concrete runtime type, so only the first live instance of each
+        // subclass is kept.
+        InstancePool.Add<InstanceBehaviour>(this);
+    }
+
+    public virtual void OnDestroy() {
+        InstancePool.Remove<InstanceBehaviour>(this);
+    }
+}

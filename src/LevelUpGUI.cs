@@ -1,0 +1,106 @@
+using UnityEngine;
+using Holoville.HOTween;
+
+public class LevelUpGUI : MonoBehaviour
+{
+	public UILabel label;
+
+	public UISlider slider;
+	public bool useOnStartInitialize;
+
+	private float tweenTime = 1.5f;
+
+	public event System.Action<int> levelUpEvent;
+
+	public static LevelUpGUI instance;
+
+	private int newlevel;
+	private float newLevelXP,ownedXP,newNextLevelXP;
+
+	Tweener twn;
+
+	/// <summary>
+	/// Refreshed from player data on every enable; instance points at the last enabled one and is
+	/// cleared on disable.
+	/// </summary>
+	void OnEnable()
+	{
+		instance = this;
+
+		PlayerInfo info = DataModel.PlayerInfo;
+		LevelManager levelManager = LevelManager.Instance;
+
+		UserLevel thisLevel = levelManager.GetLevel(info.Level - 1);
+		UserLevel nextLevel = levelManager.GetLevel(info.Level);
+
+		SetLevel(info.Level, thisLevel.exp, info.Exp, nextLevel.exp);
+
+	}
+
+	void Start()
+	{
+	}
+
+	[ContextMenu("SetTestXP")]
+	public void SetTestXP()
+	{
+		SetLevel(3, 150, 187, 210, true, true);
+	}
+
+	void OnDisable()
+	{
+		instance = null;
+	}
+
+	public void SetLevel(int level, float thisLevelXP, float currentXP, float nextLevelXP, bool levelup = false, bool animate = false)
+	{
+
+		if( ! animate )
+		{
+			label.text = "Level " + level;
+			slider.value = GameSystem.mapRange( thisLevelXP, nextLevelXP, 0, 1, currentXP );
+		}
+		else
+		{
+			if(!levelup)
+			{
+				float vl;
+
+				vl = GameSystem.mapRange( thisLevelXP, nextLevelXP, 0, 1, currentXP );
+				// Scaled by 1/timeScale so the bar moves in real time: at timeScale 0.5 the 1.5 s
+				// tween still takes 1.5 real seconds. Update keeps this in step if timeScale
+				// changes.
+				twn = HOTween.To(slider, tweenTime, new TweenParms().Prop("value", vl).Ease(EaseType.Linear).TimeScale(1/Time.timeScale));
+			}else
+			{
+				newlevel = level;
+				newLevelXP = thisLevelXP;
+				ownedXP = currentXP;
+				newNextLevelXP = nextLevelXP;
+
+				// Fills to full first; nextLevel then resets to 0 and fills to the progress in the
+				// new level from the stored values.
+				twn = HOTween.To(slider, tweenTime, new TweenParms().Prop("value", 1).Ease(EaseType.Linear).TimeScale(1/Time.timeScale).OnComplete(nextLevel));
+			}
+		}
+	}
+
+	void Update()
+	{
+		if (twn != null)
+			twn.timeScale = 1f / Time.timeScale;
+	}
+
+	void nextLevel()
+	{
+		label.text = "Level " + newlevel;
+		twn.Kill ();
+		slider.value = 0;
+		levelUpEvent.CallCallback(newlevel);
+
+		float vl = GameSystem.mapRange(newLevelXP, newNextLevelXP, 0, 1, ownedXP );
+		twn = HOTween.To(slider, tweenTime, new TweenParms().Prop("value", vl).Ease(EaseType.Linear).TimeScale(1/Time.timeScale));
+
+	}
+
+}

@@ -1,0 +1,86 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Plays the finish flag and reveals earned stars one per second, then raises AnimationFinished
+/// once.
+/// </summary>
+[Serializable]
+public class SuccessFinishVisual : IAnimation
+{
+    public int starsEarned { get; private set; }
+	public Camera flagCamera;
+	public GameObject flagObject;
+	public override event System.Action<IAnimation> AnimationFinished;
+
+	public FinishWindowManager finishManager;
+
+	private bool go;
+	private float timer;
+	private int attempts;
+    private bool calledFinish;
+
+    public UILabel title;
+    public GameObject starsRoot;
+
+    private void Activate(int starsCount, bool starMission)
+	{
+		flagObject.SetActive(true);
+		flagCamera.enabled = true;
+		// Star missions show no star icons, so no stars are revealed for them.
+		starsEarned = starMission ? 0 : starsCount;
+		timer = 0f;
+        calledFinish = false;
+
+        FinishCameraEnabler.Instance.Activate();
+	}
+	
+	public override void StartAnimation()
+	{
+        bool starMission = Race.pickRaceMode.starMission;
+
+        int starsCount = RaceMode.Stars;
+        // A star mission counts as failed unless all three stars were earned.
+        if (starMission && starsCount < 3)
+        {
+            starsCount = 0;
+        }
+
+        starsRoot.SetActive(!starMission);
+        title.text = Localization.Get(starsCount > 0 ? "FinishedKey" : "FailedKey");
+
+
+        if (starsCount > 0)
+		{
+            Activate(starsCount, starMission);
+		}
+		go = true;
+	}
+	
+	private void Update()
+	{
+		if (go == false) return;
+		
+		// Unscaled time keeps the star reveal running while the game is paused.
+		timer += Time.unscaledDeltaTime;
+		if (attempts < starsEarned)
+		{
+			// With 3 stars, stars appear at about 1, 2 and 3 seconds, then the finish event fires.
+			if (timer >= 1f)
+			{
+				finishManager.SetStar(attempts);
+				timer = 0;
+				attempts++;
+			}
+		}
+		else
+		{
+            // The flag makes AnimationFinished fire once although Update keeps running.
+            if (!calledFinish)
+            {
+                calledFinish = true;
+                SystemExtensions.CallCallback(AnimationFinished, this);
+            }
+		}
+	}
+}
