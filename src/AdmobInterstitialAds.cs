@@ -23,7 +23,7 @@ public class AdmobInterstitialAds : IInterstitialAds {
             interstitial.LoadAd(request);
         // Closing the ad frees it natively; Show has already put a new instance in the field.
         interstitial.OnAdClosed += (object sender, System.EventArgs args) => {
-            interstitial.Destroy();
+            ((InterstitialAd)sender).Destroy();
         };
     }
 

@@ -3,7 +3,6 @@ using ObreDor;
 using ObreDor.Constants;
 using System.Linq;
 using System.Collections.Generic;
-using Assets.Scripts.Infrastructure;
 
 /// <summary>
 /// A caption and value label pair showing one item property.

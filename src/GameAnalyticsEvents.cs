@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Soomla.Store;
 using System.Collections.Generic;
 using UnityEngine.Cloud.Analytics;
 
@@ -344,9 +343,9 @@ public class GameAnalyticsEvents
         {
             object value = pair.Value;
             if (pair.Value is CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)
-                value = (int)pair.Value;
+                value = (int)(CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)pair.Value;
             if (pair.Value is CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)
-                value = (float)pair.Value;
+                value = (float)(CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)pair.Value;
             eventAttributes.Add(pair.Key, value);
         }
 

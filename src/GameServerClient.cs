@@ -77,6 +77,11 @@ public class GameServerClient
 		ParseServer.SaveProgresss (PlayerInfo.UID, payload, callback, socialId);
 	}
 
+	public static void Load(System.Action<string> callback)
+	{
+		ParseServer.GetProgress(PlayerInfo.UID, callback);
+	}
+
 	public static void SendProfile(System.Action<bool> callback = null)
 	{
 		Register((bool result) =>
@@ -93,7 +98,8 @@ public class GameServerClient
 			string pushToken = info.PushToken;
 			string name = info.PlayerName;
 			string version = BundleUtilities.BundleVersion;
-			string fbId = "fbId";
+			SocialPlayer me = SocialNetworkManager.CurrentSocial.GetOfflineMe;
+			string fbId = me != null ? me.Id : null;
 
 			HTTPClient.SendProfile(country, pushToken, name, version, fbId, (Result<string> sendResult) =>
 			{

@@ -99,6 +99,7 @@ public class GameSingleton : MonoBehaviour
         {
             PromocodeManager.ApplyAction("addPremium", new Dictionary<string, object>() { { "value", 15 } });
         }
+        PlayerPrefs.SetString(key, currentDateObject.ToString());
     }
 
     public static void AdjustSound()

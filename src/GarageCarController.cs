@@ -74,6 +74,7 @@ public class GarageCarController : MonoBehaviour
 		currentCar = MonoBehaviourExt.Instantiate<CarBuyableItemView>(prefab);
 		currentCar.SetParent(carsRoot, MonoBehaviourExt.ParentType.NoRotation);
 		CarResources = Instantiate(resourcesPrefab) as CarResources;
+		currentCar.carResources = CarResources;
 		// The resources copy sits under the car object, so destroying the car also removes it.
 		CarResources.SetParentAndReset(currentCar.transform);
 	}

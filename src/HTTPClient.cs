@@ -10,6 +10,12 @@ using Facebook.MiniJSON;
 
 public class HTTPClient
 {
+	/// <summary>The game server's address: GAME_SERVER_URL when set, else the built-in one.</summary>
+	public static string ServerUrl
+	{
+		get { return Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://203.0.113.10:3754"; }
+	}
+
 	public static void Register(string id, WWWCallback callback)
 	{
 		GetToken(id, (string token) =>
@@ -23,7 +29,7 @@ public class HTTPClient
 			var dict = PrepareDictionary(token, id);
 			dict.Add("platform", Application.platform.ToString());
 
-			Loom.Download("http://203.0.113.10:3754/api/register", dict, (Result<string> result) =>
+			Loom.Download(ServerUrl + "/api/register", dict, (Result<string> result) =>
 			{
 				RaiseCallback(callback, result);
 				return;
@@ -46,7 +52,7 @@ public class HTTPClient
 			var dict = PrepareDictionary(token, uid);
 			dict.Add("payload", payload);
 
-			Loom.Download("http://203.0.113.10:3754/api/save", dict, (Result<string> result) =>
+			Loom.Download(ServerUrl + "/api/save", dict, (Result<string> result) =>
 			{
 				RaiseCallback(callback, result);
 				return;
@@ -76,7 +82,7 @@ public class HTTPClient
 			if(!string.IsNullOrEmpty(profileVersion)) dict.Add("version", profileVersion);
 			if(!string.IsNullOrEmpty(facebookID)) dict.Add("facebookID", facebookID);
 
-			Loom.Download("http://203.0.113.10:3754/api/profile", dict, (Result<string> result) =>
+			Loom.Download(ServerUrl + "/api/profile", dict, (Result<string> result) =>
 			{
 				RaiseCallback(callback, result);
 				return;
@@ -97,7 +103,7 @@ public class HTTPClient
 
 		GetToken(uid, (string token) =>
 		{
-			TokenCallback(uid, token, "http://203.0.113.10:3754/api/highscorePush", callback, dict);
+			TokenCallback(uid, token, ServerUrl + "/api/highscorePush", callback, dict);
 		});
 	}
 
@@ -107,7 +113,7 @@ public class HTTPClient
 
 		GetToken(uid, (string token) =>
 		{
-			TokenCallback(uid, token, "http://203.0.113.10:3754/api/highscore", callback);
+			TokenCallback(uid, token, ServerUrl + "/api/highscore", callback);
 		});
 	}
 
@@ -117,7 +123,7 @@ public class HTTPClient
 
 		GetToken(uid, (string token) =>
 		{
-			TokenCallback(uid, token, "http://203.0.113.10:3754/api/ping", callback);
+			TokenCallback(uid, token, ServerUrl + "/api/ping", callback);
 		});
 	}
 
@@ -137,7 +143,7 @@ public class HTTPClient
 
 		GetToken(uid, (string token) =>
 		{
-			TokenCallback(uid, token, "http://203.0.113.10:3754/api/assets", callback, dict);
+			TokenCallback(uid, token, ServerUrl + "/api/assets", callback, dict);
 		});
 	}
 
@@ -147,7 +153,7 @@ public class HTTPClient
 
 		GetToken(uid, (string token) =>
 		{
-			TokenCallback(uid, token, "http://203.0.113.10:3754/api/load", callback);
+			TokenCallback(uid, token, ServerUrl + "/api/load", callback);
 		});
 	}
 
@@ -170,7 +176,7 @@ public class HTTPClient
 		
 		GetToken(uid, (string token) =>
 		{
-			TokenCallback(uid, token, "http://203.0.113.10:3754/api/highscoreFacebook", callback, dict);
+			TokenCallback(uid, token, ServerUrl + "/api/highscoreFacebook", callback, dict);
 		});
 	}
 
@@ -239,7 +245,7 @@ public class HTTPClient
 			{"uid", uid}
 		};
 
-		Loom.Download("http://203.0.113.10:3754/api/token", dict, callback);	
+		Loom.Download(ServerUrl + "/api/token", dict, callback);	
 	}
 
 	private static string GetSignature(string token)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ObreDor.Social.Ghosts;
 using UnityEngine;
 using MiniJSON;
 using System;

@@ -5,7 +5,6 @@ using Parse;
 using UnityEngine;
 using ObreDor.Social;
 
-using SimpleJSON;
 
 /// <summary>
 /// One-to-one menu: matches one rival for the current car and shows both ratings and cars.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ObreDor.Social;
 
 public class SocialLoginButton : MonoBehaviour
 {

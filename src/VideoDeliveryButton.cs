@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Advertisements;
-using Assets.Scripts.Infrastructure;
 
 public class VideoDeliveryButton : MonoBehaviour {
 	public BuyButton buyButton;

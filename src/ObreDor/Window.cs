@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using ObreDor;
-using ObreDor.Extensions;
 using UnityEngine;
 using Camera = UnityEngine.Camera;
 using Screen = UnityEngine.Screen;
@@ -350,7 +349,7 @@ namespace ObreDor
 
 		public static int GetCountCreatedWithPostEffect()
 		{
-			int count = 0;
+			int count = ShownWithPostEffect(null).Count;
 
 			return count;
 		}
@@ -370,7 +369,14 @@ namespace ObreDor
 
 		public static Window GetWindowWithPostEffect(int index, Window exclude = null)
 		{
-			return null;
+			List<Window> found = ShownWithPostEffect(exclude);
+			return index >= 0 && index < found.Count ? found[index] : null;
+		}
+
+		// The shown windows, bottom first, other than exclude, with a supported post effect among their animations.
+		private static List<Window> ShownWithPostEffect(Window exclude)
+		{
+			return windows.FindAll(w => w != exclude && Array.Exists(w.settings.windowAnimations, a => a.IsSupported() && a.IsPostEffect()));
 		}
 
 		public static Window GetLastWindow()
@@ -462,6 +468,8 @@ namespace ObreDor
 			if (!windowInstance.gameObject.activeSelf)
 				windowInstance.gameObject.SetActive(true);
 
+			// Shown before it joins the list, so its post effects find the windows below it.
+			windowInstance.Show();
 			windows.Add(windowInstance);
 
             GameAnalyticsEvents.ReportWindowOpen(windowInstance.GetWindowType());

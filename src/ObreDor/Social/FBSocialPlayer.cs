@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using SimpleJSON;
 
 namespace ObreDor.Social {
 	/// <summary>

@@ -4,7 +4,6 @@ using ObreDor.Constants;
 using Parse;
 using UnityEngine;
 using MiniJSON;
-using UnityEngine.UI;
 
 namespace ObreDor.Social
 {
@@ -224,6 +223,16 @@ namespace ObreDor.Social
 					{"userId", id}
 				};
 			ParseCloud.CallFunctionAsync<Dictionary<string, object>>("ping", pars)
+                .OnMainThread()
+                .Then(t => {
+					callback.CallCallback(t.Result);
+				});
+		}
+
+		public static void GetPrizeForBeingInvited(string userId, Action<Dictionary<string, object>> callback)
+		{
+			var pars = new Dictionary<string, object>{{"userId", userId}};
+			ParseCloud.CallFunctionAsync<Dictionary<string, object>>("getPrizeForBeingInvited", pars)
                 .OnMainThread()
                 .Then(t => {
 					callback.CallCallback(t.Result);

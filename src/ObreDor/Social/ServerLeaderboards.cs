@@ -1,7 +1,6 @@
 namespace ObreDor.Social
 {
     using global::Parse;
-    using ObreDor.Parse;
     using CodeStage.AntiCheat.ObscuredTypes;
     using System;
     using System.Collections.Generic;
@@ -172,7 +171,7 @@ namespace ObreDor.Social
                     SocialNetworkManager.CurrentSocial.GetMe(delegate (Result<SocialPlayer> meResult) {
                         if (!meResult.HasError)
                         {
-                            this.parseServer.SaveWeeklyResult(meResult.value.Id, result, obj => (updateResult = true));
+                            this.parseServer.SaveWeeklyResult(meResult.value.Id, result, obj => updateResult = true);
                         }
                     }, false);
                 }

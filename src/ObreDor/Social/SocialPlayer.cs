@@ -8,6 +8,7 @@ namespace ObreDor.Social
     public abstract class SocialPlayer
     {
         private const string INVITE_ID = "invite_friend";
+        private const string POINTS_LEADERBOARD = "race_points";
         protected string id;
         public string name;
         public string surname;
@@ -25,6 +26,19 @@ namespace ObreDor.Social
         public abstract string Id { get; }
 
         public virtual string DisplayName => this.name;
+
+        /// <summary>The platform game service (Unity's Social API): sign-in, achievements, race points.</summary>
+        public static bool IsLogined => UnityEngine.Social.localUser.authenticated;
+
+        public static void Login(Action<bool> callback) => UnityEngine.Social.localUser.Authenticate(callback);
+
+        public static void OpenAchievements() => UnityEngine.Social.ShowAchievementsUI();
+
+        /// <summary>Reports the finished race's points when signed in.</summary>
+        public static void UpdateOnFinish()
+        {
+            if (IsLogined) UnityEngine.Social.ReportScore(DataModel.RaceManager.CurrentRace.PointsWithBonus, POINTS_LEADERBOARD, null);
+        }
 
         public virtual string FullName => (this.name + " " + this.surname);
 

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The app's bundle id and version, and the other apps installed on the device.
+/// </summary>
+public static class BundleUtilities
+{
+    public static string BundleIdentifier { get; set; } = "com.example.racing";
+    public static string BundleVersion { get; set; } = "1.0";
+
+    /// <summary>
+    /// Bundle ids of the apps installed beside this one.
+    /// </summary>
+    public static readonly List<string> InstalledApps = new List<string>();
+
+    public static bool IsAppInstalled(string bundleId)
+    {
+        return InstalledApps.Contains(bundleId);
+    }
+}

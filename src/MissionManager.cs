@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The star missions in order (set by the scene) and how many of them are done.
+/// </summary>
+public class MissionManager : MonoBehaviour
+{
+    private const string CompletedKey = "MissionsCompleted";
+
+    public List<PickRaceMode> missions = new List<PickRaceMode>();
+
+    public static MissionManager Instance { get; private set; }
+
+    /// <summary>Star missions done, kept in prefs.</summary>
+    public static int Completed
+    {
+        get { return PlayerPrefs.GetInt(CompletedKey, 0); }
+        private set { PlayerPrefs.SetInt(CompletedKey, value); }
+    }
+
+    private void Awake()
+    {
+        Instance = this;
+        DontDestroyOnLoad(gameObject);
+    }
+
+    /// <summary>The mission's index, or -1 if it is not a star mission.</summary>
+    public int FindIndex(PickRaceMode mode)
+    {
+        return missions.IndexOf(mode);
+    }
+
+    /// <summary>Three stars in the next star mission make it done.</summary>
+    public void IncreaseMission(PickRaceMode mode)
+    {
+        if (FindIndex(mode) == Completed)
+            Completed++;
+    }
+}

@@ -1,0 +1,57 @@
+// Stand-in for the Unity engine: Application (platform, paths, URLs, levels, quitting) and RuntimePlatform.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, WP8Player }
+
+    // The running application; the host may set platform and reads LastOpenedURL and HasQuit.
+    public static class Application
+    {
+        private static string dataPath;
+        private static readonly List<string> levels = new List<string>();
+
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+        public static bool isPlaying => true;
+        public static bool isEditor => false;
+        public static int targetFrameRate { get; set; } = -1;
+        public static string LastOpenedURL { get; private set; }
+        public static bool HasQuit { get; private set; }
+        public static string loadedLevelName { get; private set; } = "";
+        public static int loadedLevel { get; private set; }
+
+        // A temporary folder, made once per run.
+        public static string persistentDataPath
+        {
+            get => dataPath ??= Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "game-data-" + Guid.NewGuid().ToString("N"))).FullName;
+        }
+
+        public static void OpenURL(string url) => LastOpenedURL = url;
+        public static void Quit() => HasQuit = true;
+
+        /// <summary>Destroys the scene's objects not kept by DontDestroyOnLoad, then calls OnLevelWasLoaded(level) on the rest.
+        /// A level's index is its order of first loading (the starting scene is 0).</summary>
+        public static void LoadLevel(string name)
+        {
+            foreach (GameObject go in EngineHost.objects.ToArray())
+                if (go.transform.parent is null && go.InScene && !go.keep) Object.Destroy(go);
+            if (!levels.Contains(name)) levels.Add(name);
+            loadedLevelName = name;
+            loadedLevel = levels.IndexOf(name) + 1;
+            foreach (MonoBehaviour b in EngineHost.behaviours.ToArray()) if (b.Runs) Messages.Send(b, "OnLevelWasLoaded", loadedLevel);
+        }
+
+        internal static void ResetHost()
+        {
+            platform = RuntimePlatform.Android;
+            LastOpenedURL = null;
+            HasQuit = false;
+            loadedLevelName = "";
+            loadedLevel = 0;
+            levels.Clear();
+            targetFrameRate = -1;
+        }
+    }
+}
