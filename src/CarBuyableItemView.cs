@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class CarBuyableItemView : BuyableItemView
 {
     public CarBuyableItem item;

@@ -9,14 +9,24 @@ namespace Parse
     public static class ParseCloud
     {
         /// <summary>
-        /// Runs the named cloud function on a worker thread, as a network answer would come; the
-        /// parameters travel as JSON would carry them (long, double, lists, dictionaries). An unknown
-        /// function faults the task.
+        /// The cloud runs the named function at once, so calls are served in the order made; the
+        /// answer comes on a worker thread, as a network answer would. The parameters travel as
+        /// JSON would carry them (long, double, lists, dictionaries). An unknown function faults the
+        /// task.
         /// </summary>
         public static Task<T> CallFunctionAsync<T>(string name, IDictionary<string, object> parameters)
         {
-            var pars = (Dictionary<string, object>)Encode(parameters ?? new Dictionary<string, object>());
-            return Task.Run(() => As<T>(CloudServer.Call(name, pars)));
+            object result = null;
+            Exception error = null;
+            try
+            {
+                result = CloudServer.Call(name, (Dictionary<string, object>)Encode(parameters ?? new Dictionary<string, object>()));
+            }
+            catch (Exception e)
+            {
+                error = e;
+            }
+            return Task.Run(() => error == null ? As<T>(result) : throw error);
         }
 
         /// <summary>Clears everything the cloud keeps.</summary>

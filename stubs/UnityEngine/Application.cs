@@ -31,8 +31,8 @@ namespace UnityEngine
         public static void OpenURL(string url) => LastOpenedURL = url;
         public static void Quit() => HasQuit = true;
 
-        /// <summary>Destroys the scene's objects not kept by DontDestroyOnLoad, then calls OnLevelWasLoaded(level) on the rest.
-        /// A level's index is its order of first loading (the starting scene is 0).</summary>
+        // Destroys the scene's objects not kept by DontDestroyOnLoad, then calls OnLevelWasLoaded(level) on the rest.
+        // A level's index is its order of first loading (the starting scene is 0).
         public static void LoadLevel(string name)
         {
             foreach (GameObject go in EngineHost.objects.ToArray())

@@ -135,9 +135,10 @@ namespace UnityEngine
 
         internal void Step()
         {
-            try { done = done || !routine.MoveNext(); }
-            catch (Exception e) { Debug.LogException(e); done = true; }
-            if (done) return;
+            bool more = false;
+            try { more = routine.MoveNext(); }
+            catch (Exception e) { Debug.LogException(e); }
+            if (!more || done) { done = true; return; }
             wait = routine.Current;
             frame = Time.frameCount;
             if (wait is WaitForSeconds s) wakeTime = Time.now + s.seconds;

@@ -50,7 +50,7 @@ namespace UnityEngine
             return null;
         }
 
-        // Copies a GameObject tree (or an asset); references into the original point into the copy.
+        // Copies a GameObject tree (or an asset), fields as they are but events; references into the original point into the copy.
         private static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
         {
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -93,6 +93,7 @@ namespace UnityEngine
             {
                 object v = f.GetValue(c);
                 if (v is Object o) { if (map.TryGetValue(o, out Object n)) f.SetValue(c, n); }
+                else if (v is Delegate) f.SetValue(c, null); // events are not copied, as in Unity
                 else if (v is Array a) { a = (Array)a.Clone(); for (int i = 0; i < a.Length; i++) if (a.GetValue(i) is Object e && map.TryGetValue(e, out Object n)) a.SetValue(n, i); f.SetValue(c, a); }
                 else if (v is IList l && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
                 {

@@ -40,6 +40,7 @@ namespace Game.Tests
             BundleUtilities.InstalledApps.Clear();
             LocalPushesCenter.ClearAllNotifications();
             RateMeController.BoughtItem = false;
+            Facebook.FB.ResetForHost(); com.playGenesis.VkUnityPlugin.VkApi.ResetForHost(); UnityEngine.Social.ResetForHost(); foreach (FieldInfo f in typeof(ObreDor.Social.SocialNetworkManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) if (!f.IsLiteral) f.SetValue(null, null);
             foreach (FieldInfo field in typeof(DataModel).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
             {
                 if (!field.IsInitOnly && !field.IsLiteral && !field.FieldType.IsValueType)

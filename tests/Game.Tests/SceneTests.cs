@@ -68,6 +68,18 @@ namespace Game.Tests
             Assert.IsType<TimeoutException>(fault);
         }
 
+        [Theory]
+        [InlineData(GoldForLevelupAmount.RewardType.LEVELUP, 5)]
+        [InlineData(GoldForLevelupAmount.RewardType.MISSION_REWARD, 0)]
+        public void TheRewardPopupCreditsOnlyALevelUpsPremium(GoldForLevelupAmount.RewardType type, int credited)
+        {
+            int before = DataModel.PlayerInfo.PremiumGold;
+
+            GoldForLevelupAmount.Show(0, 5, type);
+
+            Assert.Equal(before + credited, DataModel.PlayerInfo.PremiumGold);
+        }
+
         [Fact]
         public void TheFirstLiveObjectOfATypeIsPooledUntilItIsDestroyed()
         {
