@@ -1,21 +1,12 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// A paint for a car body.
 /// </summary>
 [Serializable]
-public class ColorBuyableItem : BuyableItem
+public class ColorBuyableItem : CarPartBuyableItem
 {
-    public int gold;
-    public int premiumGold;
-    public float bonus;
-    /// <summary>Delivery time once applied to a car, and the premium gold that skips it.</summary>
-    public int deliverySeconds;
-    public int deliveryPremium;
-    /// <summary>Cars that take this item; empty means every car.</summary>
-    public List<string> carIds = new List<string>();
     /// <summary>The paint: _Color, _CandyColor and the other properties MaterialManager reads.</summary>
     public Material material;
 
@@ -23,16 +14,6 @@ public class ColorBuyableItem : BuyableItem
     {
         itemType = BuyableItemType.Color;
     }
-
-    public override bool CanBeUsed(string carId)
-    {
-        return carIds.Count == 0 || carIds.Contains(carId);
-    }
-
-    public override float ItemBonus { get { return bonus; } }
-    public override Price Price { get { return new Price(gold, premiumGold); } }
-    public override Price DelayCost { get { return new Price(0, deliveryPremium); } }
-    public override int DelaySeconds { get { return deliverySeconds; } }
 
     public override void MarkAsBought()
     {

@@ -1,20 +1,11 @@
 using System;
-using System.Collections.Generic;
 
 /// <summary>
 /// One tier of a tiered upgrade; its type is the part it upgrades.
 /// </summary>
 [Serializable]
-public class UpsBuyableItem : BuyableItem
+public class UpsBuyableItem : CarPartBuyableItem
 {
-    public int gold;
-    public int premiumGold;
-    public float bonus;
-    /// <summary>Delivery time once applied to a car, and the premium gold that skips it.</summary>
-    public int deliverySeconds;
-    public int deliveryPremium;
-    /// <summary>Cars that take this item; empty means every car.</summary>
-    public List<string> carIds = new List<string>();
     /// <summary>The tier, from 1.</summary>
     public int level = 1;
 
@@ -22,16 +13,6 @@ public class UpsBuyableItem : BuyableItem
     {
         itemType = BuyableItemType.Upgrade;
     }
-
-    public override bool CanBeUsed(string carId)
-    {
-        return carIds.Count == 0 || carIds.Contains(carId);
-    }
-
-    public override float ItemBonus { get { return bonus; } }
-    public override Price Price { get { return new Price(gold, premiumGold); } }
-    public override Price DelayCost { get { return new Price(0, deliveryPremium); } }
-    public override int DelaySeconds { get { return deliverySeconds; } }
 
     public override void MarkAsBought()
     {

@@ -1,20 +1,11 @@
 using System;
-using System.Collections.Generic;
 
 /// <summary>
 /// A vinyl decal for a car body.
 /// </summary>
 [Serializable]
-public class VynilBuyableItem : BuyableItem
+public class VynilBuyableItem : CarPartBuyableItem
 {
-    public int gold;
-    public int premiumGold;
-    public float bonus;
-    /// <summary>Delivery time once applied to a car, and the premium gold that skips it.</summary>
-    public int deliverySeconds;
-    public int deliveryPremium;
-    /// <summary>Cars that take this item; empty means every car.</summary>
-    public List<string> carIds = new List<string>();
     /// <summary>Name of the vinyl texture in the item's folder or bundle.</summary>
     public string textureName;
 
@@ -22,16 +13,6 @@ public class VynilBuyableItem : BuyableItem
     {
         itemType = BuyableItemType.Vynil;
     }
-
-    public override bool CanBeUsed(string carId)
-    {
-        return carIds.Count == 0 || carIds.Contains(carId);
-    }
-
-    public override float ItemBonus { get { return bonus; } }
-    public override Price Price { get { return new Price(gold, premiumGold); } }
-    public override Price DelayCost { get { return new Price(0, deliveryPremium); } }
-    public override int DelaySeconds { get { return deliverySeconds; } }
 
     public override void MarkAsBought()
     {

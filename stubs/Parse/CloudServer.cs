@@ -48,9 +48,9 @@ namespace Parse
                     case "saveUserGhost": return SaveGhost(p);
                     case "getUserGhosts": return Rows(ids.Where(ghosts.ContainsKey).Select(id => Ghost(ghosts[id])));
                     case "getGhostResults":
-                        return Rows(ids.Where(ghosts.ContainsKey).Select(id => Ghost(ghosts[id])).Where(g => Equals(g["seed"], p["seed"])));
+                        return Rows(Ranked(ids.Where(ghosts.ContainsKey).Select(id => Ghost(ghosts[id])).Where(g => Equals(g["seed"], p["seed"]))));
                     case "getGhostTops":
-                        return Rows(ghosts.Values.Select(Ghost).OrderBy(g => !(bool)g["finished"]).ThenBy(g => (double)g["time"]).Take(TopSize));
+                        return Rows(Ranked(ghosts.Values.Select(Ghost)).Take(TopSize));
                     case "getGhostRating": return Rows(ghosts.Values.Select(Ghost).OrderByDescending(g => (long)g["rating"]).Take(TopSize));
                     case "findRivals": return FindRivals(userId, p["carId"] as string);
                     case "finishChallenge": return FinishChallenge((string)p["winnerId"], (string)p["loserId"], Convert.ToSingle(p["result"]));
@@ -106,6 +106,12 @@ namespace Parse
             return Row("userId", userId, "time", Convert.ToDouble(data.GetValueOrDefault("finishTime") ?? 0.0),
                 "seed", data.GetValueOrDefault("seed") ?? 0L, "finished", data.GetValueOrDefault("finished") ?? false,
                 "rating", Rating(userId), "data", data);
+        }
+
+        /// <summary>Ghost rows ranked: finished runs first, then the fastest.</summary>
+        private static IEnumerable<ParseObject> Ranked(IEnumerable<ParseObject> rows)
+        {
+            return rows.OrderBy(g => !(bool)g["finished"]).ThenBy(g => (double)g["time"]);
         }
 
         /// <summary>The player's ghost row and the closest-rated other player's, same car first.</summary>

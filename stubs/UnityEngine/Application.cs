@@ -22,7 +22,7 @@ namespace UnityEngine
         public static string loadedLevelName { get; private set; } = "";
         public static int loadedLevel { get; private set; }
 
-        // A temporary folder, made once per run.
+        // A temporary folder, made anew after each reset.
         public static string persistentDataPath
         {
             get => dataPath ??= Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "game-data-" + Guid.NewGuid().ToString("N"))).FullName;
@@ -52,6 +52,8 @@ namespace UnityEngine
             loadedLevel = 0;
             levels.Clear();
             targetFrameRate = -1;
+            if (dataPath != null && Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+            dataPath = null;
         }
     }
 }

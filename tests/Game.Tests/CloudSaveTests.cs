@@ -21,16 +21,6 @@ namespace Game.Tests
             Add<Loom>();
         }
 
-        /// <summary>Makes the call and runs frames until its answer came.</summary>
-        private static T Answer<T>(Action<Action<T>> call)
-        {
-            bool came = false;
-            T value = default(T);
-            call(v => { value = v; came = true; });
-            RunUntil(() => came);
-            return value;
-        }
-
         private static void Click<T>() where T : Component
         {
             Add<T>().gameObject.SendMessage("OnClick");
@@ -58,23 +48,7 @@ namespace Game.Tests
         public void TheRestoreButtonLoadsTheSaveIntoTheDataModelWhileTheLoadingWindowShows()
         {
             // The scene's window system with the loading window, and the loading waiter.
-            foreach (string name in new[] { "windows", "windowsToWait" })
-            {
-                object list = typeof(Windows).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                list.GetType().GetMethod("Clear").Invoke(list, null);
-            }
-            GameObject host = new GameObject("Windows");
-            host.SetActive(false);
-            Windows windows = host.AddComponent<Windows>();
-            windows.windowAnimations = new WindowAnimation[0];
-            windows.typesStrings = Enum.GetNames(typeof(WindowType)).Select(n => "Windows/" + n).ToArray();
-            host.SetActive(true);
-            GameObject prefab = EngineHost.NewPrefab("WaitWindow");
-            prefab.AddComponent<Camera>();
-            Window wait = prefab.AddComponent<Window>();
-            wait.panels = wait.panelsInner = new UIPanel[0];
-            wait.settings = new Window.Settings { windowAnimations = new WindowAnimation[0], showSpeed = 0.1f, hideSpeed = 0.1f };
-            EngineHost.RegisterResource("Windows/" + WindowType.WaitWindow, prefab);
+            WindowsScene(WindowType.WaitWindow);
             Add<GUIWaiter>();
 
             DataModel.PlayerInfo.Gold = 500;

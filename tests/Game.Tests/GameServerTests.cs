@@ -20,27 +20,6 @@ namespace Game.Tests
         public GameServerTests()
         {
             Add<Loom>();
-            SignOut();
-        }
-
-        /// <summary>No one is signed in to Facebook and the game holds no network yet.</summary>
-        private static void SignOut()
-        {
-            FB.ResetForHost();
-            foreach (string name in new[] { "fbSocialNetwork", "vkSocialNetwork", "currentSocialNetwork" })
-            {
-                typeof(SocialNetworkManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            }
-        }
-
-        /// <summary>Makes the call and runs frames until its answer came.</summary>
-        private static T Answer<T>(Action<Action<T>> call)
-        {
-            bool came = false;
-            T value = default(T);
-            call(v => { value = v; came = true; });
-            RunUntil(() => came);
-            return value;
         }
 
         private static List<object> Rows(Result<string> result)
@@ -97,7 +76,6 @@ namespace Game.Tests
             List<object> found = Rows(Answer<Result<string>>(cb => HTTPClient.LoadFBHighscores(new List<string> { searched }, r => cb(r))));
 
             Assert.Equal(facebookUser != null ? 1 : 0, found.Count);
-            SignOut();
         }
 
         [Theory]

@@ -1,6 +1,9 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
+using ObreDor;
+using ObreDor.Social;
 using UnityEngine;
 using Xunit;
 
@@ -37,17 +40,64 @@ namespace Game.Tests
             GoogleAnalytics.Reset();
             GoogleMobileAds.Api.InterstitialAd.Reset();
             Unibiller.Reset();
+            Facebook.FB.ResetForHost();
+            com.playGenesis.VkUnityPlugin.VkApi.ResetForHost();
+            Social.ResetForHost();
             BundleUtilities.InstalledApps.Clear();
             LocalPushesCenter.ClearAllNotifications();
             RateMeController.BoughtItem = false;
-            Facebook.FB.ResetForHost(); com.playGenesis.VkUnityPlugin.VkApi.ResetForHost(); UnityEngine.Social.ResetForHost(); foreach (FieldInfo f in typeof(ObreDor.Social.SocialNetworkManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) if (!f.IsLiteral) f.SetValue(null, null);
-            foreach (FieldInfo field in typeof(DataModel).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            // As a new scene: the game's static references to the old scene's objects go, the data
+            // model and the networks are made anew, and no window is shown or waiting.
+            foreach (Type type in typeof(DataModel).Assembly.GetTypes())
             {
-                if (!field.IsInitOnly && !field.IsLiteral && !field.FieldType.IsValueType)
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    field.SetValue(null, null);
+                    bool sceneReference = typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType) || typeof(Delegate).IsAssignableFrom(field.FieldType);
+                    bool remade = type == typeof(DataModel) || type == typeof(SocialNetworkManager);
+                    if (!field.IsLiteral && !field.IsInitOnly && !field.FieldType.IsValueType && (sceneReference || remade))
+                    {
+                        field.SetValue(null, null);
+                    }
                 }
             }
+            foreach (string name in new[] { "windows", "windowsToWait" })
+            {
+                object list = typeof(Windows).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                list.GetType().GetMethod("Clear").Invoke(list, null);
+            }
+        }
+
+        /// <summary>
+        /// The scene's Windows object, its window names as the scene sets them, with a plain prefab
+        /// (an engine asset) for each given window.
+        /// </summary>
+        protected static Windows WindowsScene(params WindowType[] types)
+        {
+            GameObject host = new GameObject("Windows");
+            host.SetActive(false);
+            Windows windows = host.AddComponent<Windows>();
+            windows.tweener = host.AddComponent<ObreDor.Tweener>();
+            windows.windowAnimations = new WindowAnimation[0];
+            windows.typesStrings = Enum.GetNames(typeof(WindowType)).Select(n => "Windows/" + n).ToArray();
+            host.SetActive(true);
+            foreach (WindowType type in types)
+            {
+                GameObject prefab = EngineHost.NewPrefab(type.ToString());
+                prefab.AddComponent<Camera>();
+                Window window = prefab.AddComponent<Window>();
+                window.panels = new[] { prefab.AddComponent<UIPanel>() };
+                window.panelsInner = new UIPanel[0];
+                window.settings = new Window.Settings { animate = false, windowAnimations = new WindowAnimation[0], animationTweener = windows.tweener };
+                EngineHost.RegisterResource("Windows/" + type, prefab);
+            }
+            return windows;
+        }
+
+        /// <summary>The top window's type, or null when none is shown.</summary>
+        protected static WindowType? Shown()
+        {
+            Window last = Windows.GetLastWindow();
+            return last == null ? (WindowType?)null : last.GetWindowType();
         }
 
         /// <summary>Runs count frames of dt seconds.</summary>
@@ -68,6 +118,16 @@ namespace Game.Tests
                 Thread.Sleep(5);
             }
             Assert.True(done(), "the awaited answer never came");
+        }
+
+        /// <summary>Makes the call and runs frames until its answer came.</summary>
+        protected static T Answer<T>(Action<Action<T>> call)
+        {
+            bool came = false;
+            T value = default(T);
+            call(v => { value = v; came = true; });
+            RunUntil(() => came);
+            return value;
         }
 
         /// <summary>A new scene object carrying T.</summary>

@@ -83,8 +83,6 @@ namespace Game.Tests
         private void Garage(params string[] downloaded)
         {
             File.WriteAllLines(Prefs.ASSETS_FILE_PATH, downloaded);
-            // The engine's reset calls no OnDestroy, so the last test's manager is still remembered.
-            typeof(GarageManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Add<MaterialManager>();
             manager = Add<GarageManager>();
             garage = Add<GarageCarController>();

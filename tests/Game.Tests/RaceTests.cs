@@ -20,7 +20,6 @@ namespace Game.Tests
             Race.raceCombos = new RaceCombos();
             Race.pickRaceMode = new PickRaceMode();
             GhostRecorder.activeRecorder = null;
-            Advertisement.Reset();
         }
 
         /// <summary>Signs Ann (fb7) in on Facebook, her friend Bob (fb8) known.</summary>
@@ -38,36 +37,6 @@ namespace Game.Tests
             social.GetFriendsInGame(result => friends = true, true);
             RunUntil(() => friends);
             return social;
-        }
-
-        /// <summary>The Windows object with plain prefabs of the given windows.</summary>
-        internal static void WindowsScene(params WindowType[] types)
-        {
-            foreach (string name in new[] { "windows", "windowsToWait" })
-            {
-                object list = typeof(Windows).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                list.GetType().GetMethod("Clear").Invoke(list, null);
-            }
-            GameObject host = new GameObject("Windows");
-            host.SetActive(false);
-            Windows windows = host.AddComponent<Windows>();
-            windows.windowAnimations = new WindowAnimation[0];
-            windows.typesStrings = Enum.GetNames(typeof(WindowType)).Select(n => "Windows/" + n).ToArray();
-            host.SetActive(true);
-            foreach (WindowType type in types)
-            {
-                GameObject prefab = EngineHost.NewPrefab(type.ToString());
-                prefab.AddComponent<Camera>();
-                prefab.AddComponent<UIPanel>();
-                prefab.AddComponent<Window>().settings = new Window.Settings { animate = false };
-                EngineHost.RegisterResource("Windows/" + type, prefab);
-            }
-        }
-
-        internal static WindowType? Shown()
-        {
-            Window last = Windows.GetLastWindow();
-            return last == null ? (WindowType?)null : last.GetWindowType();
         }
 
         /// <summary>A race under way, its controller, the screen fade and the revive prompt.</summary>

@@ -16,7 +16,6 @@ namespace Game.Tests
         public RewardsTests()
         {
             CalendarRewardWindow.isNewCar = false;
-            UnityAnalytics.Reset();
         }
 
         private static FieldInfo Field(string name)
@@ -137,7 +136,7 @@ namespace Game.Tests
         [Fact]
         public void APickAppearsStoresItsMissionOpensItsWindowAndFreesItsPointButAnUnmetPrerequisiteShowsTheError()
         {
-            RaceTests.WindowsScene(WindowType.SelectMissionWindow, WindowType.OkWindow);
+            WindowsScene(WindowType.SelectMissionWindow, WindowType.OkWindow);
             PickRaceMode mode = new PickRaceMode();
             MapPickElement pick = MapPick<MapPickElement>(mode);
             pick.point = new GameObject("Point").transform;
@@ -147,7 +146,7 @@ namespace Game.Tests
 
             pick.Appear(false);
             pick.gameObject.SendMessage("OnClick");
-            WindowType? shown = RaceTests.Shown();
+            WindowType? shown = Shown();
             pick.deReregisterPoint();
             MapPick<MapPickElementMission>(new PickRaceMode { prerequisite = new MissionPrerequsite { level = 2 } }).gameObject.SendMessage("OnClick");
 
@@ -156,7 +155,7 @@ namespace Game.Tests
             Assert.Equal(WindowType.SelectMissionWindow, shown);
             Assert.DoesNotContain(pick.point, PickGenerator.used);
             Assert.Same(mode, Race.pickRaceMode);
-            Assert.Equal(WindowType.OkWindow, RaceTests.Shown());
+            Assert.Equal(WindowType.OkWindow, Shown());
         }
 
         [Theory]

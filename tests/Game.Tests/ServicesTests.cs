@@ -159,30 +159,6 @@ namespace Game.Tests
             Assert.NotSame(InterstitialAd.Shown[0], InterstitialAd.Shown[1]);
         }
 
-        /// <summary>The Windows object and plain window prefabs for the given types.</summary>
-        private static void WindowsScene(params WindowType[] types)
-        {
-            foreach (string name in new[] { "windows", "windowsToWait" })
-            {
-                object list = typeof(Windows).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                list.GetType().GetMethod("Clear").Invoke(list, null);
-            }
-            GameObject host = new GameObject("Windows");
-            host.SetActive(false);
-            Windows windows = host.AddComponent<Windows>();
-            windows.windowAnimations = new WindowAnimation[0];
-            windows.typesStrings = Enum.GetNames(typeof(WindowType)).Select(n => "Windows/" + n).ToArray();
-            foreach (WindowType type in types)
-            {
-                GameObject prefab = EngineHost.NewPrefab(type.ToString());
-                prefab.AddComponent<Camera>();
-                Window window = prefab.AddComponent<Window>();
-                window.settings = new Window.Settings { animate = false, windowAnimations = new WindowAnimation[0] };
-                EngineHost.RegisterResource("Windows/" + type, prefab);
-            }
-            host.SetActive(true);
-        }
-
         /// <summary>
         /// Each garage entry shows a full-screen ad; the name prompt comes after 3 races to a player
         /// signed out with the default name, the starter pack on the second entry of the first day.

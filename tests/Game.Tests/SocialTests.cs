@@ -113,31 +113,10 @@ namespace Game.Tests
             Assert.Equal("VK", PlayerPrefs.GetString("default_social_network"));
         }
 
-        /// <summary>A Windows object that shows the reward window prefab.</summary>
-        private static void RewardWindowScene()
-        {
-            foreach (string name in new[] { "windows", "windowsToWait" })
-            {
-                object list = typeof(Windows).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-                list.GetType().GetMethod("Clear").Invoke(list, null);
-            }
-            Windows windows = Add<Windows>();
-            windows.tweener = windows.gameObject.AddComponent<Tweener>();
-            windows.windowAnimations = new WindowAnimation[0];
-            windows.typesStrings = Enum.GetNames(typeof(WindowType)).Select(n => "Windows/" + n).ToArray();
-            GameObject prefab = EngineHost.NewPrefab("RewardWindow");
-            prefab.AddComponent<Camera>();
-            Window window = prefab.AddComponent<Window>();
-            window.panels = new[] { prefab.AddComponent<UIPanel>() };
-            window.panelsInner = new UIPanel[0];
-            window.settings = new Window.Settings { windowAnimations = new WindowAnimation[0], animationTweener = windows.tweener };
-            EngineHost.RegisterResource("Windows/RewardWindow", prefab);
-        }
-
         [Fact]
         public void ALoginSavesThePlayersRowAndGivesTheFirstLoginGoldAndTheInvitePrize()
         {
-            RewardWindowScene();
+            WindowsScene(WindowType.RewardWindow);
             DataModel.PlayerInfo.Gold = 2000;
             DataModel.PlayerInfo.maxResultTrack1 = 420;
             CloudServer.InvitePrizes["fb1"] = 50;

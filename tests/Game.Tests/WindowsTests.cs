@@ -12,7 +12,7 @@ namespace Game.Tests
     /// Windows as a scene holds them: the Windows object with its tweener and prefab paths, window
     /// prefabs with a panel that the alpha animation fades over half a second.
     /// </summary>
-    public class WindowsTests : GameTest, IDisposable
+    public class WindowsTests : GameTest
     {
         private const float Speed = 0.5f;
         private GameObject host;
@@ -21,25 +21,7 @@ namespace Game.Tests
 
         public WindowsTests()
         {
-            ClearWindows();
-            UnityAnalytics.Reset();
             alpha = EngineHost.NewPrefab("Animations").AddComponent<WindowAnimationAlpha>();
-        }
-
-        public new void Dispose()
-        {
-            base.Dispose();
-            ClearWindows();
-        }
-
-        /// <summary>Windows keeps its lists in statics: none shown or waiting before and after a test.</summary>
-        private static void ClearWindows()
-        {
-            foreach (string name in new[] { "windows", "windowsToWait" })
-            {
-                object list = typeof(Windows).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                list.GetType().GetMethod("Clear").Invoke(list, null);
-            }
         }
 
         /// <summary>The Windows object, its effects made from animations.</summary>
