@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using ObreDor;
 using ObreDor.Constants;
 using UnityEngine;
 using Xunit;
@@ -359,6 +360,89 @@ namespace Game.Tests
             Assert.True(cost.goldButton.activeSelf && cost.premiumGoldButton.activeSelf);
             Assert.Equal("100", cost.goldLabel.text);
             Assert.Equal("5", cost.premiumGoldLabel.text);
+        }
+
+        [Fact]
+        public void AnItemDownloadedFromABundleJoinsTheListAndTheStoredListFile()
+        {
+            Car(Inventory.StartCarId, 0);
+            Add<Loom>();
+            Garage();
+            // Served by the engine as a bundle, not in Resources.
+            const string url = "http://cdn/bundle_ColorGold.unity3d";
+            GameObject gold = EngineHost.NewPrefab("ColorGold");
+            gold.AddComponent<ColorBuyableItemView>().item = new ColorBuyableItem { id = "ColorGold", gold = 100, material = new Material(Shader.Find("Car")) };
+            var bundle = new AssetBundle();
+            bundle.Add("ColorGold", gold);
+            EngineHost.RegisterResource(url, bundle);
+            bool done = false;
+
+            manager.DownloadAndAddNewItem(url, () => done = true);
+            RunUntil(() => done);
+
+            Assert.Contains("ColorGold", File.ReadAllLines(Prefs.ASSETS_FILE_PATH));
+            Open(BuyableItemType.Color);
+            Assert.Equal("ColorGold", Centred);
+        }
+
+        [Theory]
+        [InlineData("CarCamaro", 5000, 1, "NotEnoughMoney:")]
+        [InlineData("CarCamaro", 100, 5, "OkWindow:NoLevelKey")]
+        [InlineData("CarDodge", 100, 1, "GetDodgeWindow:")]
+        [InlineData("CarVaz", 100, 1, "VazHowtoGetWindow:")]
+        [InlineData("CarBMWi8", 100, 1, "GetBMWi8Window:")]
+        [InlineData("CarPolice", 100, 1, "RewardsCalendar:")]
+        public void BuyingACarNotToBeHadYetOpensTheWindowSayingWhyAndChargesNothing(string id, int price, int minLevel, string window)
+        {
+            WindowsScene(WindowType.NotEnoughMoney, WindowType.OkWindow, WindowType.GetDodgeWindow, WindowType.VazHowtoGetWindow, WindowType.GetBMWi8Window, WindowType.RewardsCalendar);
+            Car(Inventory.StartCarId, 0);
+            Car(id, price).minLevel = minLevel;
+            Player.Gold = 1000;
+            Garage(id);
+            Open(BuyableItemType.Car);
+            list.MoveNext(true);
+
+            buy.BuyForGold();
+            Frames(1);
+
+            // The window and its title (the level error's text).
+            Assert.Equal(window, Shown() + ":" + Windows.GetLastWindow().title);
+            Assert.Equal(1000, Player.Gold);
+            Assert.False(DataModel.Inventory.IsCarInInventory(id));
+        }
+
+        [Fact]
+        public void PinchingZoomsTheCameraInHidingTheGuiAndOutShowingWhatWasShown()
+        {
+            Camera cam = Add<Camera>();
+            cameraOrbitGarage orbit = cam.gameObject.AddComponent<cameraOrbitGarage>();
+            UIWidget widget = Add<UIWidget>();
+            Showable shown = widget.gameObject.AddComponent<Showable>(), hidden = Add<Showable>(), shot = Add<Showable>();
+            hidden.showed = shot.showed = false;
+            GUI_CameraStateSwitcher zoom = Add<GUI_CameraStateSwitcher>();
+            zoom.GuiElements = new[] { shown, hidden };
+            zoom.screenShotButton = shot;
+            zoom.LogoTexture = Add<Showable>();
+            Frames(1);
+            System.Action<float> pinch = end =>
+            {
+                FingerGestures.RaisePinch(true, new Vector2(0, 0), new Vector2(10, 0));
+                FingerGestures.RaisePinch(false, new Vector2(0, 0), new Vector2(end, 0));
+            };
+
+            pinch(30);
+            pinch(30);
+            Frames(5);
+            Assert.InRange(cam.fieldOfView, 20f, 59f);
+            Frames(10);
+            // 16:9 narrows the zoomed-in view from 25 to 19.
+            Assert.Equal(new[] { 19f, 15f, 1f, 0f }, new[] { cam.fieldOfView, orbit.distance, cam.nearClipPlane, widget.alpha });
+            Assert.True(!shown.showed && !hidden.showed && shot.showed && zoom.LogoTexture.showed);
+
+            pinch(5);
+            Frames(15);
+            Assert.Equal(new[] { 24f, 23f, 8f, 1f }, new[] { cam.fieldOfView, orbit.distance, cam.nearClipPlane, widget.alpha });
+            Assert.True(shown.showed && !hidden.showed && !shot.showed);
         }
     }
 }

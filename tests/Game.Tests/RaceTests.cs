@@ -118,6 +118,26 @@ namespace Game.Tests
             Assert.Equal(1f, Windows.GetLastWindow().GetComponent<UIPanel>().alpha);
         }
 
+        [Fact]
+        public void WhenThePromptsCountdownRunsOutEveryWindowClosesAndTheFinishShowsWithAFade()
+        {
+            GamePlayManager game = ReviveScene(out reviveButtonTime video, out reviveButtonTime gold);
+            Windows.Show(WindowType.NotEnoughMoneyOneButton);
+            Windows.Show(WindowType.NotEnoughMoneyOneButton, true);
+            game.CarCrashed();
+
+            Frames(29, 1);
+            bool waiting = video.gameObject.activeSelf && Shown() == WindowType.NotEnoughMoneyOneButton;
+            Frames(2, 1);
+
+            Assert.True(waiting);
+            Assert.False(video.gameObject.activeSelf || gold.gameObject.activeSelf);
+            Assert.Equal(1, Windows.GetCountCreated());
+            Assert.Equal(WindowType.FinishGame, Shown());
+            Assert.True(FadeOutGUI.instance.gameObject.activeSelf);
+            Assert.Equal(1f, Windows.GetLastWindow().GetComponent<UIPanel>().alpha);
+        }
+
         [Theory]
         [InlineData(Race.ReviveGoldPrice - 1, RaceState.Killed)]
         [InlineData(Race.ReviveGoldPrice, RaceState.Starting)]
@@ -209,6 +229,47 @@ namespace Game.Tests
             Assert.False(list.restartGO.activeSelf);
             Assert.Equal(new[] { "Star", null, null }, after15);
             Assert.Equal(new[] { "Star", "Star", null }, finish.stars.Select(s => s.spriteName).ToArray());
+        }
+
+        [Fact]
+        public void TheLevelBarShowsTheProgressAndALevelUpFillsItShowsThePremiumRewardAndFillsOn()
+        {
+            DataModel.PlayerInfo.SetExpSilent(250);
+            GoldForLevelupAmount popup = Add<GoldForLevelupAmount>();
+            popup.root = new GameObject("Popup");
+            popup.goldLabel = Add<UILabel>();
+            popup.premiumLabel = Add<UILabel>();
+            GameObject go = new GameObject("FinishGame");
+            go.SetActive(false);
+            FinishWindowManager finish = go.AddComponent<FinishWindowManager>();
+            LevelUpGUI bar = finish.LevelUpManager = go.AddComponent<LevelUpGUI>();
+            bar.label = Add<UILabel>();
+            bar.slider = Add<UISlider>();
+            finish.LevelUpVfx = new GameObject("LevelUpVfx");
+            finish.LevelUpVfx.SetActive(false);
+            go.SetActive(true);
+            string shown = bar.label.text;
+            float progress = bar.slider.value;
+
+            // Level 4 (300 to 400 XP) reached with 350.
+            bar.SetLevel(4, 300, 350, 400, true, true);
+            Frames(8);
+            float filling = bar.slider.value;
+            string before = bar.label.text;
+            Frames(8);
+            bool shownReward = finish.LevelUpVfx.activeSelf && popup.premiumLabel.text == "1";
+            float restarted = bar.slider.value;
+            Frames(16);
+
+            Assert.Equal("Level 3", shown);
+            Assert.Equal(0.5f, progress, 3);
+            Assert.InRange(filling, 0.6f, 0.9f);
+            Assert.Equal("Level 3", before);
+            Assert.True(shownReward);
+            Assert.InRange(restarted, 0f, 0.2f);
+            Assert.Equal(1, DataModel.PlayerInfo.PremiumGold);
+            Assert.Equal("Level 4", bar.label.text);
+            Assert.Equal(0.5f, bar.slider.value, 3);
         }
 
         [Theory]

@@ -203,6 +203,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheWaiterKeepsOneLoadingWindowAndADialogReplacesItAndAnyEarlierDialog()
+        {
+            WindowsScene(WindowType.WaitWindow, WindowType.OkWindow);
+            Add<GUIWaiter>();
+            GUIWaiter.Instance.ShowLoading();
+            Window loading = Windows.GetLastWindow();
+            GUIWaiter.Instance.ShowLoading();
+            int loadings = Windows.GetCountCreated();
+            GUIWaiter.Instance.ShowDialog();
+            Window dialog = Windows.GetLastWindow();
+            GUIWaiter.Instance.ShowDialog();
+            Frames(5);
+
+            Assert.Equal(1, loadings);
+            Assert.True(loading == null && dialog == null);
+            Assert.Equal(1, Windows.GetCountCreated());
+            Assert.Equal(WindowType.OkWindow, Shown());
+        }
+
+        [Fact]
         public void RemovingTweensByTagCancelsThemWhileOthersRunToTheirEnd()
         {
             Tweener tweens = Add<Tweener>();
