@@ -1,16 +1,11 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The player's counters of race and shop actions (kept in prefs); an achievement is reported
-/// when its counter reaches its amount.
+/// The player's counters of race and shop actions, kept in prefs.
 /// </summary>
 public class ActionsManager
 {
     private const string KeyPrefix = "Action";
-
-    /// <summary>The achievements, set by their owner.</summary>
-    public List<UserAction> actions = new List<UserAction>();
 
     public int Count(UserActionCategory category)
     {
@@ -19,13 +14,7 @@ public class ActionsManager
 
     public void RegisterEvent(UserActionCategory category, int amount = 1)
     {
-        int before = Count(category);
-        PlayerPrefs.SetInt(KeyPrefix + category, before + amount);
-        foreach (UserAction action in actions)
-        {
-            if (action.category == category && before < action.amount && before + amount >= action.amount)
-                GameAnalyticsEvents.ReportAchievement(action);
-        }
+        PlayerPrefs.SetInt(KeyPrefix + category, Count(category) + amount);
     }
 }
 
@@ -49,10 +38,8 @@ public enum UserActionCategory
     BuyVynil
 }
 
-/// <summary>An achievement: reaching amount in its category.</summary>
+/// <summary>An achievement, reported by its id.</summary>
 public class UserAction
 {
     public string id;
-    public UserActionCategory category;
-    public int amount;
 }

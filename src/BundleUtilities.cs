@@ -5,8 +5,8 @@ using System.Collections.Generic;
 /// </summary>
 public static class BundleUtilities
 {
-    public static string BundleIdentifier { get; set; } = "com.example.racing";
-    public static string BundleVersion { get; set; } = "1.0";
+    public const string BundleIdentifier = "com.example.racing";
+    public const string BundleVersion = "1.0";
 
     /// <summary>
     /// Bundle ids of the apps installed beside this one.

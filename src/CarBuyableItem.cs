@@ -43,7 +43,7 @@ public class CarBuyableItem : BuyableItem
     public float CarBonus { get { return bonus; } }
     public override Price Price { get { return new Price(gold, premiumGold); } }
     /// <summary>A car is not delivered.</summary>
-    public override Price DelayCost { get { return new Price(); } }
+    public override Price DelayCost { get { return new Price(0, 0); } }
     public override int DelaySeconds { get { return 0; } }
 
     public override void MarkAsBought()

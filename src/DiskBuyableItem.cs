@@ -6,7 +6,6 @@ using System;
 [Serializable]
 public class DiskBuyableItem : CarPartBuyableItem
 {
-
     public DiskBuyableItem()
     {
         itemType = BuyableItemType.Disk;

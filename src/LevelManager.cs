@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -9,22 +10,22 @@ public class LevelManager
 {
     private static LevelManager instance;
 
-    private readonly List<UserLevel> levels = new List<UserLevel>();
+    /// <summary>Each line is: exp premiumReward.</summary>
+    private readonly List<UserLevel> levels = Rows("levels").Select(c => new UserLevel { exp = float.Parse(c[0]), premiumReward = int.Parse(c[1]) }).ToList();
 
     public static LevelManager Instance
     {
         get { return instance ?? (instance = new LevelManager()); }
     }
 
-    /// <summary>Each line is: exp premiumReward; lines starting with # are comments.</summary>
-    private LevelManager()
+    /// <summary>The cells of each line of Resources/path, without blank lines and # comments.</summary>
+    public static IEnumerable<string[]> Rows(string path)
     {
-        foreach (string line in Resources.Load<TextAsset>("levels").text.Split('\n'))
+        foreach (string line in Resources.Load<TextAsset>(path).text.Split('\n'))
         {
-            string[] cells = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            if (cells.Length < 2 || cells[0].StartsWith("#"))
-                continue;
-            levels.Add(new UserLevel { exp = float.Parse(cells[0]), premiumReward = int.Parse(cells[1]) });
+            string[] cells = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (cells.Length > 0 && !cells[0].StartsWith("#"))
+                yield return cells;
         }
     }
 

@@ -35,11 +35,10 @@ public class MonoBehaviourExt : MonoBehaviour
 
     public void SetParent(Transform parent, ParentType parentType = ParentType.Default)
     {
-        transform.parent = parent;
-        transform.localPosition = Vector3.zero;
-        transform.localScale = new Vector3(1, 1, 1);
-        if (parentType != ParentType.NoRotation)
-            transform.localRotation = Quaternion.identity;
+        Quaternion rotation = transform.rotation;
+        this.SetParentAndReset(parent);
+        if (parentType == ParentType.NoRotation)
+            transform.rotation = rotation;
     }
 
     /// <summary>

@@ -9,13 +9,12 @@ using UnityEngine;
 [Serializable]
 public class PlayerInfo : SerializableClass
 {
-    public const string DefaultName = "Player";
     private const string UidKey = "uid";
 
     public int gold;
     public int premiumGold;
     public int exp;
-    public string playerName = DefaultName;
+    public string playerName = "Player";
     public string country = RegionInfo.CurrentRegion.TwoLetterISORegionName;
     public string pushToken = string.Empty;
     public bool isCheater;

@@ -1,29 +1,20 @@
-using System;
 using ObreDor;
 
 /// <summary>
 /// A cost in gold and in premium gold; a buyer pays it in one of the two currencies.
 /// </summary>
-[Serializable]
 public class Price
 {
-    public int gold;
-    public int premiumGold;
-
-    public Price()
-    {
-    }
-
     public Price(int gold, int premiumGold)
     {
-        this.gold = gold;
-        this.premiumGold = premiumGold;
+        Gold = gold;
+        PremiumGold = premiumGold;
     }
 
-    public int Gold { get { return gold; } }
-    public int PremiumGold { get { return premiumGold; } }
-    public string GoldString { get { return gold.ToString(); } }
-    public string PremiumString { get { return premiumGold.ToString(); } }
+    public int Gold { get; private set; }
+    public int PremiumGold { get; private set; }
+    public string GoldString { get { return Gold.ToString(); } }
+    public string PremiumString { get { return PremiumGold.ToString(); } }
 
     /// <summary>
     /// Whether nothing is asked in that currency.
@@ -35,7 +26,7 @@ public class Price
 
     int Amount(bool premium)
     {
-        return premium ? premiumGold : gold;
+        return premium ? PremiumGold : Gold;
     }
 
     static int Balance(bool premium)
@@ -58,9 +49,9 @@ public class Price
         }
         PlayerInfo player = DataModel.PlayerInfo;
         if (premium)
-            player.PremiumGold -= premiumGold;
+            player.PremiumGold -= PremiumGold;
         else
-            player.Gold -= gold;
+            player.Gold -= Gold;
         return PurchaseResult.Success;
     }
 

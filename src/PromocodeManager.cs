@@ -35,7 +35,7 @@ public static class PromocodeManager
         bool added = false;
         AssetsLoader.Load<BuyableItemView>(carId, view =>
         {
-            if (view == null || view.BuyableItem == null)
+            if (view == null)
             {
                 return;
             }

@@ -113,9 +113,7 @@ public enum ReviveStatus
     NoGold
 }
 
-/// <summary>Boosters bought before a race (see RaceCombos).</summary>
+/// <summary>Boosters bought before a race (see RaceCombos); no caller names one.</summary>
 public enum BoosterType
 {
-    Gold,
-    Points
 }

@@ -3,12 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
+using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
 /// <summary>
 /// Copies public fields to and from a dictionary by name, as the cloud and the JSON readers give
 /// them: nested SerializableClass objects and lists of them, Vector3 and Quaternion as x, y, z (w)
-/// dictionaries, enums as names.
+/// dictionaries, enums and ObscuredInt from their text.
 /// </summary>
 [Serializable]
 public class SerializableClass
@@ -42,19 +43,17 @@ public class SerializableClass
     {
         if (value is float)
             return digits < 0 ? value : (float) Math.Round((float) value, digits);
-        if (value is Enum)
-            return value.ToString();
         if (value is SerializableClass)
             return ((SerializableClass) value).SimpleSerialize(digits);
         if (value is Vector3)
         {
             Vector3 v = (Vector3) value;
-            return Dictionary(digits, "x", v.x, "y", v.y, "z", v.z);
+            return Axes(digits, v.x, v.y, v.z);
         }
         if (value is Quaternion)
         {
             Quaternion q = (Quaternion) value;
-            return Dictionary(digits, "x", q.x, "y", q.y, "z", q.z, "w", q.w);
+            return Axes(digits, q.x, q.y, q.z, q.w);
         }
         if (value is IList)
         {
@@ -66,11 +65,12 @@ public class SerializableClass
         return value;
     }
 
-    private static Dictionary<string, object> Dictionary(int digits, params object[] namesAndValues)
+    /// <summary>Vector parts keyed x, y, z and w.</summary>
+    private static Dictionary<string, object> Axes(int digits, params float[] values)
     {
         Dictionary<string, object> data = new Dictionary<string, object>();
-        for (int i = 0; i < namesAndValues.Length; i += 2)
-            data[(string) namesAndValues[i]] = FromValue(namesAndValues[i + 1], digits);
+        for (int i = 0; i < values.Length; i++)
+            data["xyzw".Substring(i, 1)] = FromValue(values[i], digits);
         return data;
     }
 
@@ -79,7 +79,7 @@ public class SerializableClass
         if (value == null || type.IsInstanceOfType(value))
             return value;
         if (type.IsEnum)
-            return value is string ? Enum.Parse(type, (string) value) : Enum.ToObject(type, Convert.ToInt64(value));
+            return Enum.Parse(type, value.ToString());
         if (type == typeof(Vector3))
         {
             IDictionary v = (IDictionary) value;
@@ -104,12 +104,8 @@ public class SerializableClass
                 list.Add(ToType(item, itemType));
             return list;
         }
-        // Wrapper types such as ObscuredInt convert implicitly from their plain value.
-        foreach (MethodInfo method in type.GetMethods(BindingFlags.Public | BindingFlags.Static))
-        {
-            if (method.Name == "op_Implicit" && method.ReturnType == type && method.GetParameters()[0].ParameterType.IsPrimitive)
-                return method.Invoke(null, new[] { ToType(value, method.GetParameters()[0].ParameterType) });
-        }
+        if (type == typeof(ObscuredInt))
+            return (ObscuredInt) Convert.ToInt32(value, CultureInfo.InvariantCulture);
         return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
     }
 

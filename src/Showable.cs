@@ -8,7 +8,7 @@ using UnityEngine;
 public class Showable : MonoBehaviour
 {
     public bool showed = true;
-    public float fadeTime = 0.3f;
+    private const float FadeTime = 0.3f;
 
     private Tweener fade;
 
@@ -29,7 +29,7 @@ public class Showable : MonoBehaviour
 
     public void SetState(bool show)
     {
-        Fade(show, fadeTime);
+        Fade(show, FadeTime);
     }
 
     private void Fade(bool show, float time)

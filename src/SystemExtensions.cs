@@ -68,7 +68,7 @@ public static class SystemExtensions
         transform.parent = parent;
         transform.localPosition = Vector3.zero;
         transform.localRotation = Quaternion.identity;
-        transform.localScale = new Vector3(1, 1, 1);
+        transform.localScale = Vector3.one;
     }
 
     /// <summary>Destroys every child of the transform.</summary>

@@ -6,7 +6,6 @@ using System;
 [Serializable]
 public class UpgradeBuyableItem : CarPartBuyableItem
 {
-
     public UpgradeBuyableItem()
     {
         itemType = BuyableItemType.Upgrade;

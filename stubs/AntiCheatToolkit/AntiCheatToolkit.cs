@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
-    public struct ObscuredInt : IEquatable<ObscuredInt>
+    public struct ObscuredInt
     {
         private readonly int value;
 
@@ -14,16 +14,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator int(ObscuredInt value) { return value.value; }
 
-        public bool Equals(ObscuredInt other) { return value == other.value; }
-
-        public override bool Equals(object obj) { return obj is ObscuredInt && Equals((ObscuredInt)obj); }
-
-        public override int GetHashCode() { return value.GetHashCode(); }
-
         public override string ToString() { return value.ToString(); }
     }
 
-    public struct ObscuredFloat : IEquatable<ObscuredFloat>
+    public struct ObscuredFloat
     {
         private readonly float value;
 
@@ -32,12 +26,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }
 
         public static implicit operator float(ObscuredFloat value) { return value.value; }
-
-        public bool Equals(ObscuredFloat other) { return value.Equals(other.value); }
-
-        public override bool Equals(object obj) { return obj is ObscuredFloat && Equals((ObscuredFloat)obj); }
-
-        public override int GetHashCode() { return value.GetHashCode(); }
 
         public override string ToString() { return value.ToString(); }
     }

@@ -8,7 +8,7 @@ namespace Facebook
     public delegate void InitDelegate();
     public delegate void FacebookDelegate(FBResult result);
 
-    public enum HttpMethod { GET, POST }
+    public enum HttpMethod { GET }
 
     public class FBResult
     {
@@ -21,29 +21,20 @@ namespace Facebook
         private static readonly Dictionary<string, Dictionary<string, object>> users = new Dictionary<string, Dictionary<string, object>>();
         private static string hostUserId;
         private static string[] hostFriendIds = new string[0];
+        private static string userId;
 
-        public static bool IsInitialized { get; private set; }
-        public static bool IsLoggedIn { get; private set; }
-        public static string UserId { get; private set; }
+        public static bool IsLoggedIn => userId != null;
 
         public static void Init(InitDelegate onInitComplete)
         {
-            IsInitialized = true;
             if (onInitComplete != null) onInitComplete();
         }
 
         /// Logs into the account the host signed in; without one the login is cancelled.
         public static void Login(string scope, FacebookDelegate callback)
         {
-            IsLoggedIn = hostUserId != null;
-            UserId = hostUserId;
+            userId = hostUserId;
             Answer(callback, IsLoggedIn ? "{}" : null, IsLoggedIn ? null : "login cancelled");
-        }
-
-        public static void Logout()
-        {
-            IsLoggedIn = false;
-            UserId = null;
         }
 
         /// Graph calls: "me?fields=..", "me/friends?fields=.." (friends who play) and "?ids=a,b&fields=..".
@@ -57,7 +48,7 @@ namespace Facebook
             string path = query.Split('?')[0];
             object answer = null;
             if (path == "me")
-                answer = users[UserId];
+                answer = users[userId];
             else if (path == "me/friends")
                 answer = new Dictionary<string, object> { { "data", Array.ConvertAll(hostFriendIds, id => users[id]) } };
             else if (path == "" && query.Contains("ids="))
@@ -101,8 +92,7 @@ namespace Facebook
         {
             users.Clear();
             SignInForHost(null);
-            Logout();
-            IsInitialized = false;
+            userId = null;
         }
     }
 }

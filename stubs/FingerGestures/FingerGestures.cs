@@ -25,23 +25,9 @@ public class TBComponent : MonoBehaviour
 public class TBTap : TBComponent
 {
     public event EventHandler<TBTap> OnTap;
-
-    /// Host part: the object is tapped.
-    public void RaiseTap()
-    {
-        if (OnTap != null)
-            OnTap(this);
-    }
 }
 
 public class TBFingerDown : TBComponent
 {
     public event EventHandler<TBFingerDown> OnFingerDown;
-
-    /// Host part: a finger touches the object.
-    public void RaiseFingerDown()
-    {
-        if (OnFingerDown != null)
-            OnFingerDown(this);
-    }
 }

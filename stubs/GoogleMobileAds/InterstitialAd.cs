@@ -21,7 +21,6 @@ namespace GoogleMobileAds.Api
         public static readonly List<InterstitialAd> Shown = new List<InterstitialAd>();
 
         private bool loaded;
-        public bool Destroyed { get; private set; }
         public event EventHandler<EventArgs> OnAdClosed;
 
         public InterstitialAd(string adUnitId)
@@ -30,7 +29,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            loaded = !Destroyed;
+            loaded = true;
         }
 
         public bool IsLoaded()
@@ -51,7 +50,6 @@ namespace GoogleMobileAds.Api
         public void Destroy()
         {
             loaded = false;
-            Destroyed = true;
         }
 
         public void Close()

@@ -14,20 +14,14 @@ namespace Holoville.HOTween
         public delegate void TweenCallbackWParms(TweenEvent e);
     }
 
-    public class TweenEvent
-    {
-        public Tweener tween;
-        public object[] parms;
-    }
+    public class TweenEvent { }
 
     public class TweenParms
     {
         internal readonly List<KeyValuePair<string, object>> props = new List<KeyValuePair<string, object>>();
-        internal EaseType ease;
         internal float timeScale = 1f;
         internal TweenDelegate.TweenCallback onUpdate, onComplete;
         internal TweenDelegate.TweenCallbackWParms onCompleteWParms;
-        internal object[] onCompleteParms;
 
         public TweenParms Prop(string propName, object endVal)
         {
@@ -35,7 +29,8 @@ namespace Holoville.HOTween
             return this;
         }
 
-        public TweenParms Ease(EaseType easeType) { ease = easeType; return this; }
+        /// Linear is the only ease the game asks for.
+        public TweenParms Ease(EaseType easeType) { return this; }
 
         public TweenParms TimeScale(float scale) { timeScale = scale; return this; }
 
@@ -43,12 +38,7 @@ namespace Holoville.HOTween
 
         public TweenParms OnComplete(TweenDelegate.TweenCallback f) { onComplete = f; return this; }
 
-        public TweenParms OnComplete(TweenDelegate.TweenCallbackWParms f, params object[] parms)
-        {
-            onCompleteWParms = f;
-            onCompleteParms = parms;
-            return this;
-        }
+        public TweenParms OnComplete(TweenDelegate.TweenCallbackWParms f) { onCompleteWParms = f; return this; }
     }
 
     public abstract class ABSTweenComponent
@@ -107,7 +97,7 @@ namespace Holoville.HOTween
         /// A tween on a destroyed Unity object is over.
         internal bool TargetGone
         {
-            get { UnityEngine.Object o = target as UnityEngine.Object; return target is UnityEngine.Object && o == null; }
+            get { return target is UnityEngine.Object o && o == null; }
         }
 
         /// Advances by dt seconds; true once complete.
@@ -131,7 +121,7 @@ namespace Holoville.HOTween
                 if (parms.onComplete != null)
                     parms.onComplete();
                 if (parms.onCompleteWParms != null)
-                    parms.onCompleteWParms(new TweenEvent { tween = this, parms = parms.onCompleteParms });
+                    parms.onCompleteWParms(new TweenEvent());
             }
             return done;
         }

@@ -95,9 +95,7 @@ namespace MiniJSON
                 w.WriteNumberValue((float)value);
             else if (value is double || value is decimal)
                 w.WriteNumberValue(Convert.ToDouble(value));
-            else if (value is ulong)
-                w.WriteNumberValue((ulong)value);
-            else if (value is int || value is long || value is uint || value is short || value is ushort || value is byte || value is sbyte)
+            else if (value.GetType().IsPrimitive)
                 w.WriteNumberValue(Convert.ToInt64(value));
             else
                 w.WriteStringValue(value.ToString());

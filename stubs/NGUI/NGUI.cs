@@ -5,9 +5,7 @@ using UnityEngine;
 /// Base of widgets and panels.
 public class UIRect : MonoBehaviour
 {
-    private float mAlpha = 1f;
-
-    public virtual float alpha { get { return mAlpha; } set { mAlpha = value; } }
+    public virtual float alpha { get; set; } = 1f;
 
     public Transform cachedTransform { get { return transform; } }
 }
@@ -92,14 +90,13 @@ public class SpringPanel : MonoBehaviour
 public class UICenterOnChild : MonoBehaviour
 {
     public SpringPanel.OnFinished onFinished;
-    private GameObject mCenteredObject;
 
-    public GameObject centeredObject { get { return mCenteredObject; } }
+    public GameObject centeredObject { get; private set; }
 
     /// Centres at once (no spring motion) and raises onFinished.
     public void CenterOn(Transform target, bool instant)
     {
-        mCenteredObject = target.gameObject;
+        centeredObject = target.gameObject;
         if (onFinished != null)
             onFinished();
     }
@@ -130,7 +127,6 @@ public static class Localization
 public static class NGUITools
 {
     private const string SoundKey = "Sound";
-    private static AudioSource mSource;
 
     /// Kept in PlayerPrefs under "Sound", as NGUI does.
     public static float soundVolume
@@ -139,22 +135,10 @@ public static class NGUITools
         set { PlayerPrefs.SetFloat(SoundKey, value); }
     }
 
-    /// Plays the clip on a shared audio source; null when there is nothing to hear.
+    /// Nothing is heard here: no source plays, so none is answered.
     public static AudioSource PlaySound(AudioClip clip, float volume, float pitch)
     {
-        if (clip == null || volume * soundVolume <= 0.01f)
-            return null;
-        if (mSource == null)
-        {
-            GameObject go = new GameObject("NGUI Audio");
-            Object.DontDestroyOnLoad(go);
-            mSource = go.AddComponent<AudioSource>();
-        }
-        mSource.clip = clip;
-        mSource.volume = volume * soundVolume;
-        mSource.pitch = pitch;
-        mSource.Play();
-        return mSource;
+        return null;
     }
 
     /// A copy of the prefab under parent, with its local transform reset.

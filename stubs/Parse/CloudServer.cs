@@ -71,7 +71,7 @@ namespace Parse
                         return true;
                     case "isProgressFound": return userId != null && progress.ContainsKey(userId);
                     case "getProgress": return userId == null ? null : progress.GetValueOrDefault(userId);
-                    case "ping": return Take(Prizes, userId) ?? new Dictionary<string, object>();
+                    case "ping": return Prizes.Remove(userId ?? "", out var prize) ? prize : new Dictionary<string, object>();
                     case "getPrizeForBeingInvited":
                         return InvitePrizes.Remove(userId ?? "", out long value) ? new Dictionary<string, object> { { "value", value } } : new Dictionary<string, object>();
                     default: throw new InvalidOperationException("unknown cloud function " + name);
@@ -176,11 +176,6 @@ namespace Parse
         private static long Rating(string userId)
         {
             return ratings.GetValueOrDefault(userId ?? "", StartRating);
-        }
-
-        private static Dictionary<string, object> Take(Dictionary<string, Dictionary<string, object>> store, string userId)
-        {
-            return store.Remove(userId ?? "", out var value) ? value : null;
         }
 
         private static List<object> Rows(IEnumerable<ParseObject> rows)

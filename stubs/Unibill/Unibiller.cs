@@ -5,8 +5,7 @@ using System.Collections.Generic;
 public enum PurchaseType
 {
     Consumable,
-    NonConsumable,
-    Subscription
+    NonConsumable
 }
 
 public class PurchasableItem
@@ -48,8 +47,7 @@ public static class Unibiller
 
     public static int GetPurchaseCount(PurchasableItem item)
     {
-        int count;
-        return counts.TryGetValue(item.Id, out count) ? count : 0;
+        return counts.GetValueOrDefault(item.Id);
     }
 
     public static VirtualCurrency GetCurrency(string id)

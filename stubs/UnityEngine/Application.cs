@@ -5,9 +5,9 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, WP8Player }
+    public enum RuntimePlatform { IPhonePlayer, Android, WP8Player }
 
-    // The running application; the host may set platform and reads LastOpenedURL and HasQuit.
+    // The running application; the host may set platform and reads LastOpenedURL.
     public static class Application
     {
         private static string dataPath;
@@ -18,9 +18,7 @@ namespace UnityEngine
         public static bool isEditor => false;
         public static int targetFrameRate { get; set; } = -1;
         public static string LastOpenedURL { get; private set; }
-        public static bool HasQuit { get; private set; }
         public static string loadedLevelName { get; private set; } = "";
-        public static int loadedLevel { get; private set; }
 
         // A temporary folder, made anew after each reset.
         public static string persistentDataPath
@@ -29,7 +27,7 @@ namespace UnityEngine
         }
 
         public static void OpenURL(string url) => LastOpenedURL = url;
-        public static void Quit() => HasQuit = true;
+        public static void Quit() { } // the host runs on
 
         // Destroys the scene's objects not kept by DontDestroyOnLoad, then calls OnLevelWasLoaded(level) on the rest.
         // A level's index is its order of first loading (the starting scene is 0).
@@ -39,19 +37,16 @@ namespace UnityEngine
                 if (go.transform.parent is null && go.InScene && !go.keep) Object.Destroy(go);
             if (!levels.Contains(name)) levels.Add(name);
             loadedLevelName = name;
-            loadedLevel = levels.IndexOf(name) + 1;
-            foreach (MonoBehaviour b in EngineHost.behaviours.ToArray()) if (b.Runs) Messages.Send(b, "OnLevelWasLoaded", loadedLevel);
+            int level = levels.IndexOf(name) + 1;
+            foreach (MonoBehaviour b in EngineHost.behaviours.ToArray()) if (b.Runs) Messages.Send(b, "OnLevelWasLoaded", level);
         }
 
         internal static void ResetHost()
         {
             platform = RuntimePlatform.Android;
             LastOpenedURL = null;
-            HasQuit = false;
             loadedLevelName = "";
-            loadedLevel = 0;
             levels.Clear();
-            targetFrameRate = -1;
             if (dataPath != null && Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
             dataPath = null;
         }

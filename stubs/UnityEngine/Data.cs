@@ -20,7 +20,6 @@ namespace UnityEngine
         public static bool HasKey(string key) => prefs.ContainsKey(key);
         public static void DeleteKey(string key) => prefs.Remove(key);
         public static void DeleteAll() => prefs.Clear();
-        public static void Save() { }
     }
 
     // TextAssets come from Resources/<path>.txt beside the binaries; other assets are what the host registered.

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: GameObject and Transform.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -21,8 +20,6 @@ namespace UnityEngine
 
         // True unless the object is destroyed or lies under a prefab.
         internal bool InScene => !destroyed && !transform.root.gameObject.isAsset;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -122,8 +119,8 @@ namespace UnityEngine
         }
     }
 
-    // Position, rotation and scale in a parent/children hierarchy; enumerates its children.
-    public sealed class Transform : Component, IEnumerable
+    // Position, rotation and scale in a parent/children hierarchy.
+    public sealed class Transform : Component
     {
         internal Transform p;
         internal readonly List<Transform> children = new List<Transform>();
@@ -161,7 +158,6 @@ namespace UnityEngine
         }
 
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
         public void Rotate(Vector3 eulerAngles) => lr = lr * Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z);
 
         internal void CopyLocal(Transform t) { lp = t.lp; lr = t.lr; ls = t.ls; }

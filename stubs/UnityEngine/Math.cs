@@ -32,10 +32,8 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
-        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     }
@@ -117,7 +115,6 @@ namespace UnityEngine
     {
         public static float Clamp01(float v) => Clamp(v, 0, 1);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static int Abs(int v) => Math.Abs(v);
@@ -137,23 +134,13 @@ namespace UnityEngine
 
     public struct Keyframe
     {
-        public float time { get; set; }
-        public float value { get; set; }
-        public float inTangent { get; set; }
-        public float outTangent { get; set; }
-
-        public Keyframe(float time, float value, float inTangent = 0, float outTangent = 0) : this()
-        {
-            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-        }
+        public float time, value, inTangent, outTangent;
     }
 
     // Keys joined by Hermite segments (their tangents), clamped outside the first and last key.
     public class AnimationCurve
     {
-        public Keyframe[] keys { get; set; }
-
-        public AnimationCurve(params Keyframe[] keys) => this.keys = keys;
+        public Keyframe[] keys { get; set; } = new Keyframe[0];
 
         public float Evaluate(float t)
         {

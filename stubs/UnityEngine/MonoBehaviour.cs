@@ -10,7 +10,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started;
-        internal Action update, lateUpdate;
 
         // Runs the routine to its first yield now; the frame driver resumes it.
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -29,17 +28,7 @@ namespace UnityEngine
         internal void Register()
         {
             awoken = started = false;
-            update = Hook("Update");
-            lateUpdate = Hook("LateUpdate");
             EngineHost.behaviours.Add(this);
-        }
-
-        private Action Hook(string message)
-        {
-            MethodInfo m = Messages.Find(GetType(), message);
-            if (m == null) return null;
-            if (m.ReturnType == typeof(void) && m.GetParameters().Length == 0) return (Action)Delegate.CreateDelegate(typeof(Action), this, m);
-            return () => Messages.Call(this, m, null);
         }
 
         internal void Wake()
@@ -105,10 +94,7 @@ namespace UnityEngine
     }
 
     // A finished operation (assets unload at once here).
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     // A running coroutine; yielding it waits until it ends.
     public sealed class Coroutine : YieldInstruction
@@ -151,7 +137,6 @@ namespace UnityEngine
         internal static double now;
         private static float dt, udt;
 
-        public static float time => (float)now;
         public static float deltaTime => dt;
         public static float unscaledDeltaTime => udt;
         public static float timeScale { get; set; } = 1;
@@ -188,16 +173,10 @@ namespace UnityEngine
             }
             foreach (Coroutine c in routines.ToArray()) if (!c.done && c.Ready) c.Step();
             routines.RemoveAll(c => c.done);
-            foreach (MonoBehaviour b in list) if (b.update != null && b.started && b.Runs) Invoke(b.update);
-            foreach (MonoBehaviour b in list) if (b.lateUpdate != null && b.started && b.Runs) Invoke(b.lateUpdate);
+            foreach (MonoBehaviour b in list) if (b.started && b.Runs) Messages.Send(b, "Update");
+            foreach (MonoBehaviour b in list) if (b.started && b.Runs) Messages.Send(b, "LateUpdate");
             behaviours.RemoveAll(b => b.destroyed);
             objects.RemoveAll(o => o.destroyed);
-        }
-
-        private static void Invoke(Action a)
-        {
-            try { a(); }
-            catch (Exception e) { Debug.LogException(e); }
         }
 
         // Destroys every object silently and clears prefs, resources, time and Application's host state.

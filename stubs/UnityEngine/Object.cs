@@ -129,10 +129,8 @@ namespace UnityEngine
         public Animation animation => GetComponent<Animation>();
 
         public T GetComponent<T>() where T : Component => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponentInChildren<T>() where T : Component => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component => go.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
 
         internal override void Kill(bool notify)
         {

@@ -8,7 +8,7 @@ namespace UnityEngine
         public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
-    // Named colours, floats and textures; color is "_Color" and mainTexture "_MainTex".
+    // Named colours, floats and textures; mainTexture is "_MainTex".
     public class Material : Object
     {
         private readonly Dictionary<string, object> props;
@@ -17,7 +17,6 @@ namespace UnityEngine
         public Material(Material source) { shader = source.shader; name = source.name; props = new Dictionary<string, object>(source.props); }
 
         public Shader shader { get; set; }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 
         public bool HasProperty(string propertyName) => props.ContainsKey(propertyName);
@@ -29,44 +28,28 @@ namespace UnityEngine
         public void SetTexture(string propertyName, Texture value) => props[propertyName] = value;
     }
 
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
+    public class Texture : Object { }
 
     public enum TextureFormat { RGB24 }
 
-    // Keeps the image bytes it is given; a PNG's header gives its size.
+    // Keeps the image bytes it is given.
     public class Texture2D : Texture
     {
         private byte[] data = new byte[0];
 
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+        public Texture2D(int width, int height) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
 
-        public bool LoadImage(byte[] bytes)
-        {
-            data = bytes;
-            if (bytes.Length >= 24 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G') { width = BigEndian(bytes, 16); height = BigEndian(bytes, 20); }
-            return true;
-        }
-
+        public bool LoadImage(byte[] bytes) { data = bytes; return true; }
         public byte[] EncodeToPNG() => data;
-        private static int BigEndian(byte[] b, int i) => b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3];
     }
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public Material[] materials { get; set; } = new Material[0];
 
         // The first of materials.
-        public Material material
-        {
-            get => materials.Length > 0 ? materials[0] : null;
-            set { if (materials.Length == 0) materials = new Material[1]; materials[0] = value; }
-        }
+        public Material material => materials.Length > 0 ? materials[0] : null;
     }
 
     public class MeshRenderer : Renderer { }
@@ -118,13 +101,10 @@ namespace UnityEngine
 
     public class AudioClip : Object { }
 
+    // Nothing is heard here.
     public class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1;
-        public float pitch { get; set; } = 1;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
+        public void Play() { }
     }
 
     public class ParticleSystem : Component { }

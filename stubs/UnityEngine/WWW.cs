@@ -22,7 +22,6 @@ namespace UnityEngine
         public bool isDone => done;
         // Null on success; the failure or the HTTP status otherwise.
         public string error => failure;
-        public byte[] bytes => data;
         public string text => Encoding.UTF8.GetString(data);
 
         // A placeholder texture holding the downloaded bytes.

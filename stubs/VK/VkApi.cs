@@ -14,7 +14,6 @@ namespace com.playGenesis.VkUnityPlugin
 
     public class VKError
     {
-        public int error_code;
         public string error_msg;
     }
 
@@ -46,11 +45,6 @@ namespace com.playGenesis.VkUnityPlugin
             if (callback != null) callback(IsUserLoggedIn);
         }
 
-        public static void Logout()
-        {
-            currentToken = new VKToken();
-        }
-
         /// Methods: users.get, friends.getAppUsers, groups.isMember, groups.join, apps.sendRequest and
         /// the stored procedure execute.leaveGroups; answers {"response": ..} or an error.
         public static void Call(VKRequest request)
@@ -62,7 +56,7 @@ namespace com.playGenesis.VkUnityPlugin
                     args[pair.Split('=')[0]] = Uri.UnescapeDataString(pair.Substring(pair.IndexOf('=') + 1));
             object answer = null;
             if (!IsUserLoggedIn)
-                request.error = new VKError { error_code = 5, error_msg = "User authorization failed" };
+                request.error = new VKError { error_msg = "User authorization failed" };
             else if (parts[0] == "users.get")
                 answer = new List<string>(args.ContainsKey("user_ids") ? args["user_ids"].Split(',') : new[] { currentToken.user_id })
                     .FindAll(users.ContainsKey).ConvertAll(id => users[id]);
@@ -80,7 +74,7 @@ namespace com.playGenesis.VkUnityPlugin
             else if (parts[0] == "apps.sendRequest")
                 answer = 1;
             else
-                request.error = new VKError { error_code = 3, error_msg = "Unknown method passed" };
+                request.error = new VKError { error_msg = "Unknown method passed" };
             if (request.error == null)
                 request.response = Json.Serialize(new Dictionary<string, object> { { "response", answer } });
             if (request.CallBackFunction != null)
@@ -105,7 +99,7 @@ namespace com.playGenesis.VkUnityPlugin
             users.Clear();
             JoinedGroupsForHost.Clear();
             SignInForHost(null);
-            Logout();
+            currentToken = new VKToken();
         }
     }
 }

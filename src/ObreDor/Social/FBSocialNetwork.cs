@@ -57,9 +57,7 @@ namespace ObreDor.Social
 
         public override void CallMethod(string method, Action<Result<string>> callback)
         {
-            FB.API(method, HttpMethod.GET, result => {
-                if (callback != null) callback(new Result<string>(result.Text, result.Error));
-            });
+            FB.API(method, HttpMethod.GET, result => callback.CallCallback(new Result<string>(result.Text, result.Error)));
         }
 
         /// <summary>

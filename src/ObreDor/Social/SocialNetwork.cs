@@ -10,7 +10,6 @@ namespace ObreDor.Social
     public abstract class SocialNetwork : ISocialNetwork
     {
         private readonly Dictionary<string, SocialPlayer> users = new Dictionary<string, SocialPlayer>();
-        private SocialPlayer me;
         private List<SocialPlayer> friends;
 
         public event Action<ISocialNetwork> LoggedIn;
@@ -20,10 +19,7 @@ namespace ObreDor.Social
 
         public bool IsLoggedIn { get; private set; }
 
-        public SocialPlayer GetOfflineMe
-        {
-            get { return this.me; }
-        }
+        public SocialPlayer GetOfflineMe { get; private set; }
 
         public SocialPlayer GetOfflineUser(string id)
         {
@@ -46,15 +42,15 @@ namespace ObreDor.Social
 
         public void GetMe(Action<Result<SocialPlayer>> callback, bool forceUpdate)
         {
-            if (this.me != null && !forceUpdate)
+            if (this.GetOfflineMe != null && !forceUpdate)
             {
-                callback(new Result<SocialPlayer>(this.me));
+                callback(new Result<SocialPlayer>(this.GetOfflineMe));
                 return;
             }
             this.LoadMe(delegate (Result<SocialPlayer> result) {
                 if (!result.HasError)
                 {
-                    this.me = this.Keep(result.value);
+                    this.GetOfflineMe = this.Keep(result.value);
                 }
                 callback(result);
             });
@@ -111,7 +107,7 @@ namespace ObreDor.Social
                 else if (!this.IsLoggedIn)
                 {
                     this.IsLoggedIn = true;
-                    if (this.LoggedIn != null) this.LoggedIn(this);
+                    this.LoggedIn.CallCallback(this);
                 }
             }, true);
         }
@@ -121,9 +117,9 @@ namespace ObreDor.Social
         {
             bool wasLoggedIn = this.IsLoggedIn;
             this.IsLoggedIn = false;
-            this.me = null;
+            this.GetOfflineMe = null;
             this.friends = null;
-            if (wasLoggedIn && this.LoggedOut != null) this.LoggedOut(this);
+            if (wasLoggedIn) this.LoggedOut.CallCallback(this);
         }
 
         /// <summary>A prefixed id ("fb123") as the network's own id ("123").</summary>
