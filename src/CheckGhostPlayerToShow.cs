@@ -14,7 +14,7 @@ public class CheckGhostPlayerToShow : MonoBehaviour
     /// <summary>Reads the excluded ids again.</summary>
     public static void LoadExcluded()
     {
-        excluded = WellalorConfig.GetStringList(EXCLUDED_KEY) ?? new List<string>();
+        excluded = WellalorConfig.GetStringList(EXCLUDED_KEY);
     }
 
     private void Start()
