@@ -15,9 +15,13 @@ public class Inventory : SerializableClass
     public List<string> items = new List<string>();
     public string currentCarId = StartCarId;
 
+    /// <summary>
+    /// A new player's start car is their copy of its catalogue entry, with the items it has installed.
+    /// </summary>
     public Inventory()
     {
-        cars.Add(new CarBuyableItem { id = StartCarId, itemType = BuyableItemType.Car });
+        CarBuyableItemView entry = AssetsLoader.LoadFromResource<CarBuyableItemView>(AssetsLoader.GetFileName(StartCarId, "Car"));
+        cars.Add(entry != null ? Copy(entry.item) : new CarBuyableItem { id = StartCarId });
     }
 
     /// <summary>
@@ -73,26 +77,31 @@ public class Inventory : SerializableClass
             return;
         CarBuyableItem car = item as CarBuyableItem;
         if (car != null)
-        {
-            CarBuyableItem own = new CarBuyableItem();
-            own.Load(car.Save());
-            cars.Add(own);
-        }
+            cars.Add(Copy(car));
         else
-        {
             items.Add(item.id);
-        }
         SaveLocal();
     }
 
+    private static CarBuyableItem Copy(CarBuyableItem car)
+    {
+        CarBuyableItem own = new CarBuyableItem();
+        own.Load(car.Save());
+        return own;
+    }
+
     /// <summary>
-    /// Keeps the cars' slots; an owned car shown in the garage becomes the current car.
+    /// Keeps the cars' slots; an owned car shown in the garage becomes the current car, and the
+    /// garage shows the player's own copy of it.
     /// </summary>
     public void SaveCarProperties()
     {
         GarageCarController garage = GarageCarController.Instance;
         if (garage != null && garage.currentCar != null && IsCarInInventory(garage.currentCar.Id))
+        {
             currentCarId = garage.currentCar.Id;
+            garage.currentCar.CarBuyableItem = CurrentCar;
+        }
         SaveLocal();
     }
 

@@ -133,10 +133,13 @@ namespace Game.Tests
         {
             Car(Inventory.StartCarId, 0);
             Car("CarCamaro", 5000, 2);
+            Paint("ColorRed", Red, 100);
+            DataModel.Inventory.AddItem(Paint("ColorBlue", Blue, 300));
             Garage();
 
             Open(BuyableItemType.Car);
             Assert.Equal(Inventory.StartCarId, Centred);
+            Assert.Equal("301", header.carParamsLabel.text);
             Assert.Equal("install", Panel);
             Assert.Equal("InstalledKey", cost.installButton.text);
 
@@ -155,6 +158,12 @@ namespace Game.Tests
             buy.BuyForGold();
             Assert.Equal(1000, Player.Gold);
             Assert.Equal("CarCamaro", MyCar.id);
+            // The paint tab centres the paint installed on the player's own copy.
+            Open(BuyableItemType.Color);
+            list.MoveNext(true);
+            buy.BuyForGold();
+            Open(BuyableItemType.Color);
+            Assert.Equal("ColorBlue", Centred);
         }
 
         [Fact]

@@ -68,6 +68,9 @@ namespace Game.Tests
         [Fact]
         public void ThePlayersRunIsStoredWhenTheRaceEndsAndAGhostReplaysIt()
         {
+            GameObject start = EngineHost.NewPrefab(Inventory.StartCarId);
+            start.AddComponent<CarBuyableItemView>().item = new CarBuyableItem { id = Inventory.StartCarId, boughtItems = { new BoughtItem { id = "ColorRed", slot = (int)BuyableItemType.Color, installed = true } } };
+            EngineHost.RegisterResource("Garage/Car/" + Inventory.StartCarId, start);
             ISocialNetwork social = SignIn();
             PVPGhostPreloader.tracksToPlay = new List<PVPData>();
             Add<GamePlayManager>();
@@ -91,6 +94,7 @@ namespace Game.Tests
             Frames(30);
 
             Assert.True(stored[0].finished);
+            Assert.Equal("ColorRed", stored[0].colorId);
             Assert.Equal(1f, stored[0].finishTime, 2);
             Assert.True(stored[0].keys > 2);
             Assert.Equal(stored[0].frames.Last().position.z, ghost.transform.position.z, 1);

@@ -313,7 +313,9 @@ namespace Game.Tests
         private static void CarView(string id, string label)
         {
             GameObject prefab = EngineHost.NewPrefab(id);
-            prefab.AddComponent<CarBuyableItemView>().label = label;
+            CarBuyableItemView view = prefab.AddComponent<CarBuyableItemView>();
+            view.label = label;
+            view.item = new CarBuyableItem { id = id };
             EngineHost.RegisterResource(AssetsLoader.GetFileName(id, AssetsLoader.GetItemDirectory(id)), prefab);
         }
 
