@@ -8,6 +8,11 @@ public class DynamicScrollView : MonoBehaviour
 {
     public ScrollViewDelegate scrollDelegate;
 
+    private void Start()
+    {
+        Init();
+    }
+
     /// <summary>Destroys the rows made before and makes one for each of the delegate's items.</summary>
     public void Init()
     {

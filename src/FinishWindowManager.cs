@@ -24,6 +24,17 @@ public class FinishWindowManager : MonoBehaviour
     }
 
 
+    void Start()
+    {
+        // The stars show one a second, then the level bar moves to the experience now.
+        SuccessFinishVisual visual = GetComponentInChildren<SuccessFinishVisual>();
+        if (LevelUpManager != null)
+        {
+            visual.AnimationFinished += delegate { LevelUpManager.ShowExperience(); };
+        }
+        visual.StartAnimation();
+    }
+
     void OnDestroy()
     {
         if (LevelUpManager != null)

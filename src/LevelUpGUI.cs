@@ -14,7 +14,7 @@ public class LevelUpGUI : MonoBehaviour
 
 	public static LevelUpGUI instance;
 
-	private int newlevel;
+	private int newlevel, drawnLevel;
 	private float newLevelXP,ownedXP,newNextLevelXP;
 
 	Tweener twn;
@@ -34,7 +34,19 @@ public class LevelUpGUI : MonoBehaviour
 		UserLevel nextLevel = levelManager.GetLevel(info.Level);
 
 		SetLevel(info.Level, thisLevel.exp, info.Exp, nextLevel.exp);
+		drawnLevel = info.Level;
+	}
 
+	/// <summary>
+	/// Moves the bar to the player's experience now, through the level-up when the level rose since
+	/// the bar was drawn.
+	/// </summary>
+	public void ShowExperience()
+	{
+		PlayerInfo info = DataModel.PlayerInfo;
+		LevelManager levelManager = LevelManager.Instance;
+		SetLevel(info.Level, levelManager.GetLevel(info.Level - 1).exp, info.Exp, levelManager.GetLevel(info.Level).exp, info.Level > drawnLevel, true);
+		drawnLevel = info.Level;
 	}
 
 	void Start()

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using MiniJSON;
 using UnityEngine;
 
 /// <summary>
@@ -25,10 +26,14 @@ public class MissionManager : MonoBehaviour
         DontDestroyOnLoad(gameObject);
     }
 
-    /// <summary>The mission's index, or -1 if it is not a star mission.</summary>
+    /// <summary>
+    /// The index of the mission with the same settings (a map pick holds its own copy), or -1 if it
+    /// is not a star mission.
+    /// </summary>
     public int FindIndex(PickRaceMode mode)
     {
-        return missions.IndexOf(mode);
+        string settings = Json.Serialize(mode.Save());
+        return missions.FindIndex(mission => Json.Serialize(mission.Save()) == settings);
     }
 
     /// <summary>Three stars in the next star mission make it done.</summary>

@@ -16,6 +16,15 @@ public class PVPChallengeFinishWindow : MonoBehaviour
 	public Color loseColor;
 	public GameObject retryGO;
 
+	void Start()
+	{
+		// At the end of a challenge race: the player's recorded run against the rival's.
+		if(!PVPGhostPreloader.isChallenge)
+			return;
+		var mine = GhostRecorder.activeRecorder.data;
+		Init(!mine.finished, mine.finishTime, PVPGhostPreloader.tracksToPlay[0]);
+	}
+
 	public void Init(bool meCrashed, float myTime, PVPData rival)
 	{
 		var me = SocialNetworkManager.CurrentSocial;

@@ -4,7 +4,7 @@ using System;
 /// A mission's setup: goal, traffic, cops, difficulty and reward.
 /// </summary>
 [Serializable]
-public class PickRaceMode
+public class PickRaceMode : SerializableClass
 {
     public MissionType missionType;
     public RaceColor raceColor;
@@ -38,7 +38,7 @@ public enum RaceColor
 
 /// <summary>What a mission needs before it can be played.</summary>
 [Serializable]
-public class MissionPrerequsite
+public class MissionPrerequsite : SerializableClass
 {
     public int level;
     /// <summary>Star missions that must be done first.</summary>

@@ -19,8 +19,8 @@ public class RaceManager
     }
 
     /// <summary>
-    /// Ends the race once: raises Finished, pays the race's gold and has the recording of the
-    /// player's run stored.
+    /// Ends the race once: raises Finished, counts the race, pays the race's gold and has the
+    /// recording of the player's run stored.
     /// </summary>
     public void FinishRace()
     {
@@ -28,6 +28,8 @@ public class RaceManager
         if (race.Status == RaceState.Finished)
             return;
         race.Status = RaceState.Finished;
+        ChangePlayerName.racesCount++;
+        VipWindowController.racesCount++;
         DataModel.PlayerInfo.Gold += race.TotalGold;
         if (GhostRecorder.activeRecorder != null)
             GhostRecorder.activeRecorder.CloudStore();

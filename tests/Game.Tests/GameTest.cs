@@ -130,6 +130,19 @@ namespace Game.Tests
             return value;
         }
 
+        /// <summary>Fills the object, label and texture fields of view with new objects named after the field.</summary>
+        protected static T Fill<T>(T view) where T : Component
+        {
+            foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+            {
+                if (field.FieldType == typeof(GameObject) && !field.IsAssembly)
+                    field.SetValue(view, new GameObject(field.Name));
+                else if (typeof(UIWidget).IsAssignableFrom(field.FieldType))
+                    field.SetValue(view, new GameObject(field.Name).AddComponent(field.FieldType));
+            }
+            return view;
+        }
+
         /// <summary>A new scene object carrying T.</summary>
         protected static T Add<T>(string name = null) where T : Component
         {

@@ -66,18 +66,9 @@ namespace Game.Tests
 
         private const BindingFlags Fields = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
-        /// <summary>A new T whose object, label and texture fields hold new objects named after the field.</summary>
         private static T Filled<T>() where T : Component
         {
-            T view = Add<T>();
-            foreach (FieldInfo field in typeof(T).GetFields(Fields))
-            {
-                if (field.FieldType == typeof(GameObject))
-                    field.SetValue(view, new GameObject(field.Name));
-                else if (typeof(UIWidget).IsAssignableFrom(field.FieldType))
-                    field.SetValue(view, new GameObject(field.Name).AddComponent(field.FieldType));
-            }
-            return view;
+            return Fill(Add<T>());
         }
 
         /// <summary>The garage scene, started; downloaded are the ids in the downloaded list file.</summary>

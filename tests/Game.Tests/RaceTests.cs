@@ -20,6 +20,7 @@ namespace Game.Tests
             Race.raceCombos = new RaceCombos();
             Race.pickRaceMode = new PickRaceMode();
             GhostRecorder.activeRecorder = null;
+            PVPGhostPreloader.isChallenge = false;
         }
 
         /// <summary>Signs Ann (fb7) in on Facebook, her friend Bob (fb8) known.</summary>
@@ -159,141 +160,98 @@ namespace Game.Tests
             Assert.Equal(noGold ? money : 0, DataModel.PlayerInfo.Gold);
         }
 
-        /// <summary>The finish window's result list.</summary>
-        private static GameFinishScrollDelegate ResultList()
+        /// <summary>
+        /// Ends the race with the stars as ReviveManager does: the finish window opens, its prefab holding
+        /// the finish scene's parts (the result list, the stars and flag, the level bar, the challenge result).
+        /// </summary>
+        internal static Window FinishGame(int stars)
         {
+            WindowsScene(WindowType.FinishGame);
+            GameObject go = Resources.Load<GameObject>("Windows/FinishGame");
+            GameObject results = EngineHost.NewPrefab("Results");
+            results.transform.parent = go.transform;
+            results.AddComponent<DynamicScrollView>().scrollDelegate = results.AddComponent<GameFinishScrollDelegate>();
             GameObject row = EngineHost.NewPrefab("Row");
-            ScrollItemPropertyView view = row.AddComponent<ScrollItemPropertyView>();
-            view.captionLabel = Label(row);
-            view.valueLabel = Label(row);
-            view.moneyLabel = Label(row);
-            GameObject go = new GameObject("Results");
-            go.SetActive(false);
-            GameFinishScrollDelegate list = go.AddComponent<GameFinishScrollDelegate>();
-            list.prefab = view;
-            list.restartGO = new GameObject("Restart");
-            go.SetActive(true);
-            return list;
-        }
-
-        private static UILabel Label(GameObject parent)
-        {
-            UILabel label = Add<UILabel>();
-            label.transform.parent = parent.transform;
-            return label;
-        }
-
-        /// <summary>The finish window with its stars and flag.</summary>
-        private static FinishWindowManager FinishWindow(out SuccessFinishVisual flag)
-        {
-            GameObject go = new GameObject("FinishGame");
-            go.SetActive(false);
-            FinishWindowManager finish = go.AddComponent<FinishWindowManager>();
+            ScrollItemPropertyView view = Fill(row.AddComponent<ScrollItemPropertyView>());
+            results.GetComponent<GameFinishScrollDelegate>().prefab = view;
+            results.GetComponent<GameFinishScrollDelegate>().restartGO = new GameObject("Restart");
+            FinishWindowManager finish = Fill(go.AddComponent<FinishWindowManager>());
             finish.stars = new[] { Add<UISprite>(), Add<UISprite>(), Add<UISprite>() };
             finish.background = new GameObject("Background").transform;
             finish.soundSource = go.AddComponent<AudioSource>();
             finish.StarVfx = EngineHost.NewPrefab("StarVfx");
-            flag = go.AddComponent<SuccessFinishVisual>();
+            finish.LevelUpVfx.SetActive(false);
+            SuccessFinishVisual flag = Fill(go.AddComponent<SuccessFinishVisual>());
             flag.finishManager = finish;
-            flag.flagObject = new GameObject("Flag");
             flag.flagCamera = flag.flagObject.AddComponent<Camera>();
-            flag.title = Add<UILabel>();
-            flag.starsRoot = new GameObject("Stars");
+            finish.LevelUpManager = Fill(go.AddComponent<LevelUpGUI>());
+            finish.LevelUpManager.slider = Add<UISlider>();
+            PVPChallengeFinishWindow challenge = Fill(go.AddComponent<PVPChallengeFinishWindow>());
+            challenge.meView = SocialTests.PlayerView();
+            challenge.rivalView = SocialTests.PlayerView();
+            challenge.ratingDeltas = new[] { Add<UILabel>() };
             Add<FinishCameraEnabler>().finishCamera = Add<Camera>();
-            go.SetActive(true);
-            return finish;
+            Add<FadeOutGUI>().overlay = Add<UIPanel>();
+            Add<ReviveManager>();
+            RaceMode.Stars = stars;
+            ReviveManager.Instance.HideAndShowFinishWindow(true);
+            return Windows.GetLastWindow();
         }
 
         [Fact]
-        public void TheFinishScreenListsTheRacePaysTheStarsOnceAndShowsThemOneASecond()
+        public void TheFinishWindowListsTheRacePaysTheStarsOnceShowsThemOneASecondThenTheLevelUp()
         {
+            DataModel.PlayerInfo.SetExpSilent(90);
             Race.pickRaceMode = new PickRaceMode { raceColor = RaceColor.Yellow };
             DataModel.RaceManager.StartRace();
             DataModel.RaceManager.CurrentRace.Distance = 2;
             DataModel.RaceManager.CurrentRace.nearMissCombos = 3;
-            RaceMode.Stars = 2;
-            FinishWindowManager finish = FinishWindow(out SuccessFinishVisual flag);
 
-            GameFinishScrollDelegate list = ResultList();
-            Frames(1);
-            list.gameObject.SetActive(false);
-            list.gameObject.SetActive(true);
-            list.UpdateView();
-            ScrollItemPropertyView stars = list.ObjectAtIndex(list.Count - 1).GetComponent<ScrollItemPropertyView>();
-            flag.StartAnimation();
+            Window window = FinishGame(2);
+            FinishWindowManager finish = window.GetComponent<FinishWindowManager>();
+            GameFinishScrollDelegate list = window.GetComponentInChildren<GameFinishScrollDelegate>();
             Frames(15);
             string[] after15 = finish.stars.Select(s => s.spriteName).ToArray();
             Frames(10);
+            string levelDuringTheStars = finish.LevelUpManager.label.text;
+            list.UpdateView();
+            Frames(20);
+            bool levelUpShown = finish.LevelUpVfx.activeSelf;
+            Frames(20);
 
-            Assert.Equal(RaceState.Finished, DataModel.RaceManager.CurrentRace.Status);
-            Assert.Equal(6, list.Count);
-            Assert.Equal(new[] { "StarsKey", "2", "300" }, new[] { stars.captionLabel.text, stars.valueLabel.text, stars.moneyLabel.text });
+            ScrollItemPropertyView[] rows = list.GetComponentsInChildren<ScrollItemPropertyView>();
+            Assert.Equal(6, rows.Length);
+            Assert.Equal(new[] { "StarsKey", "2", "300" }, new[] { rows[5].captionLabel.text, rows[5].valueLabel.text, rows[5].moneyLabel.text });
             Assert.Equal(2 * 10 + 3 * 5 + 300, DataModel.PlayerInfo.Gold);
-            Assert.Equal(30, DataModel.PlayerInfo.Exp);
             Assert.False(list.restartGO.activeSelf);
             Assert.Equal(new[] { "Star", null, null }, after15);
             Assert.Equal(new[] { "Star", "Star", null }, finish.stars.Select(s => s.spriteName).ToArray());
-        }
-
-        [Fact]
-        public void TheLevelBarShowsTheProgressAndALevelUpFillsItShowsThePremiumRewardAndFillsOn()
-        {
-            DataModel.PlayerInfo.SetExpSilent(250);
-            GoldForLevelupAmount popup = Add<GoldForLevelupAmount>();
-            popup.root = new GameObject("Popup");
-            popup.goldLabel = Add<UILabel>();
-            popup.premiumLabel = Add<UILabel>();
-            GameObject go = new GameObject("FinishGame");
-            go.SetActive(false);
-            FinishWindowManager finish = go.AddComponent<FinishWindowManager>();
-            LevelUpGUI bar = finish.LevelUpManager = go.AddComponent<LevelUpGUI>();
-            bar.label = Add<UILabel>();
-            bar.slider = Add<UISlider>();
-            finish.LevelUpVfx = new GameObject("LevelUpVfx");
-            finish.LevelUpVfx.SetActive(false);
-            go.SetActive(true);
-            string shown = bar.label.text;
-            float progress = bar.slider.value;
-
-            // Level 4 (300 to 400 XP) reached with 350.
-            bar.SetLevel(4, 300, 350, 400, true, true);
-            Frames(8);
-            float filling = bar.slider.value;
-            string before = bar.label.text;
-            Frames(8);
-            bool shownReward = finish.LevelUpVfx.activeSelf && popup.premiumLabel.text == "1";
-            float restarted = bar.slider.value;
-            Frames(16);
-
-            Assert.Equal("Level 3", shown);
-            Assert.Equal(0.5f, progress, 3);
-            Assert.InRange(filling, 0.6f, 0.9f);
-            Assert.Equal("Level 3", before);
-            Assert.True(shownReward);
-            Assert.InRange(restarted, 0f, 0.2f);
+            Assert.Equal("Level 1", levelDuringTheStars);
+            Assert.True(levelUpShown);
             Assert.Equal(1, DataModel.PlayerInfo.PremiumGold);
-            Assert.Equal("Level 4", bar.label.text);
-            Assert.Equal(0.5f, bar.slider.value, 3);
+            Assert.Equal("Level 2", finish.LevelUpManager.label.text);
+            Assert.Equal(0.2f, finish.LevelUpManager.slider.value, 3);
         }
 
+        /// <summary>The map pick and the mission manager each hold their own copy of the mission.</summary>
         [Theory]
         [InlineData(2, 0)]
         [InlineData(3, 1)]
         public void AStarMissionPaysItsRewardOnlyAtThreeStars(int stars, int paid)
         {
-            PickRaceMode mission = new PickRaceMode { starMission = true, goldForMission = 500, premiumGoldForMission = 5 };
-            Add<MissionManager>().missions.Add(mission);
-            Race.pickRaceMode = mission;
+            PickRaceMode Mission() => new PickRaceMode { starMission = true, goldForMission = 500, premiumGoldForMission = 5 };
+            Add<MissionManager>().missions.Add(Mission());
+            Race.pickRaceMode = Mission();
             DataModel.RaceManager.StartRace();
-            RaceMode.Stars = stars;
 
-            GameFinishScrollDelegate list = ResultList();
+            Window window = FinishGame(stars);
             Frames(1);
 
-            Assert.Equal(5, list.Count);
+            Assert.Equal(5, window.GetComponentsInChildren<ScrollItemPropertyView>().Length);
             Assert.Equal(500 * paid, DataModel.PlayerInfo.Gold);
             Assert.Equal(5 * paid, DataModel.PlayerInfo.PremiumGold);
             Assert.Equal(paid, MissionManager.Completed);
+            Assert.All(UnityEngine.Cloud.Analytics.UnityAnalytics.Events.Where(e => e.Value.ContainsKey("mission")), e => Assert.Equal(1, e.Value["mission"]));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using ObreDor;
@@ -190,32 +191,19 @@ namespace Game.Tests
             PVPGhostPreloader.myRating = mine;
             PVPGhostPreloader.otherRating = theirs;
             PVPGhostPreloader.retriesCount = 3;
-            PVPChallengeFinishWindow window = Add<PVPChallengeFinishWindow>();
-            window.meView = View();
-            window.rivalView = View();
-            window.winGO = new GameObject("Win");
-            window.loseGO = new GameObject("Lose");
-            window.retryGO = new GameObject("Retry");
-            window.ratingDeltas = new[] { Add<UILabel>() };
-            window.myTimeLabel = Add<UILabel>();
-            window.rivalTimeLabel = Add<UILabel>();
-            window.myRating = Add<UILabel>();
-            window.otherRating = Add<UILabel>();
+            PVPGhostPreloader.isChallenge = true;
+            PVPGhostPreloader.tracksToPlay = new List<PVPData> { new PVPData { userId = "fb8", finished = rivalFinished, finishTime = rivalTime } };
+            GhostRecorder.activeRecorder = Add<GhostRecorder>();
+            GhostRecorder.activeRecorder.data = new PVPData { finished = !crashed, finishTime = time };
+            DataModel.RaceManager.StartRace();
 
-            window.Init(crashed, time, new PVPData { userId = "fb8", finished = rivalFinished, finishTime = rivalTime });
+            PVPChallengeFinishWindow window = RaceTests.FinishGame(0).GetComponent<PVPChallengeFinishWindow>();
+            Frames(1);
 
             Assert.Equal(new object[] { won, !won, Math.Abs(delta).ToString(), (mine + delta).ToString(), (theirs - delta).ToString(), 2 },
                 new object[] { window.winGO.activeSelf, window.loseGO.activeSelf, window.ratingDeltas[0].text, window.myRating.text, window.otherRating.text, PVPGhostPreloader.retriesCount });
             Assert.Equal(crashed ? "CRASH" : time.FormatFloatToTime(), window.myTimeLabel.text);
             Assert.Equal(rivalFinished ? rivalTime.FormatFloatToTime() : "CRASH", window.rivalTimeLabel.text);
-        }
-
-        private static SocialPlayerViewCustom View()
-        {
-            SocialPlayerViewCustom view = Add<SocialPlayerViewCustom>();
-            view.myTexture = Add<UITexture>();
-            view.nameLabel = Add<UILabel>();
-            return view;
         }
     }
 }

@@ -176,7 +176,12 @@ namespace Game.Tests
             input.input = input.gameObject.AddComponent<UIInput>();
             Frames(1);
             typeof(ChangePlayerName).GetField("garageCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, entry - 1);
-            ChangePlayerName.racesCount = races;
+            ChangePlayerName.racesCount = VipWindowController.racesCount = 0;
+            for (int i = 0; i < races; i++)
+            {
+                DataModel.RaceManager.StartRace();
+                DataModel.RaceManager.FinishRace();
+            }
             input.SubmitFinished(name);
 
             Add<ChangePlayerName>();
@@ -186,6 +191,7 @@ namespace Game.Tests
             Assert.Equal(shown, Windows.GetLastWindow()?.GetWindowType());
             Assert.Equal("Player", input.input.value);
             Assert.Equal(name, DataModel.PlayerInfo.PlayerName);
+            Assert.Equal(races, VipWindowController.racesCount);
         }
 
         /// <summary>On Android, players of the partner app get 100 premium with a reward window, once.</summary>

@@ -319,7 +319,7 @@ namespace Game.Tests
             EngineHost.RegisterResource(AssetsLoader.GetFileName(id, AssetsLoader.GetItemDirectory(id)), prefab);
         }
 
-        private static SocialPlayerViewCustom PlayerView()
+        internal static SocialPlayerViewCustom PlayerView()
         {
             SocialPlayerViewCustom view = Add<SocialPlayerViewCustom>();
             view.nameLabel = Child<UILabel>(view.gameObject);
