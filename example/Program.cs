@@ -30,8 +30,12 @@ internal static class Program
         windows.windowAnimations = new WindowAnimation[0];
         windows.typesStrings = Enum.GetNames(typeof(WindowType)).Select(name => "Windows/" + name).ToArray();
         RegisterWindowPrefab(WindowType.OkWindow, windows.tweener);
+        RegisterWindowPrefab(WindowType.DailyRewardWindow, windows.tweener);
         scene.SetActive(true);
         Frames(2);
+        Window daily = Windows.GetLastWindow();
+        Console.WriteLine("Window shown at start: " + daily.GetWindowType());
+        daily.Hide();
 
         bool? profileSent = null;
         GameServerClient.SendProfile(sent => profileSent = sent);

@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
+using ObreDor;
 using UnityEngine;
 
 /// <summary>
-/// Counts the player's consecutive daily logins and gives the reward of the day (the list is set
-/// by the scene).
+/// Counts the player's consecutive daily logins, shows the daily reward window on a new day and
+/// gives the reward of the day (the list is set by the scene).
 /// </summary>
 public class DailyRewards : MonoBehaviour
 {
@@ -20,6 +21,8 @@ public class DailyRewards : MonoBehaviour
     /// <summary>Consecutive days with a login, today included.</summary>
     public int LoginComboCount { get; private set; }
 
+    private bool newDay;
+
     /// <summary>A login the day after the last one extends the combo; a missed day starts again.</summary>
     private void Awake()
     {
@@ -27,11 +30,19 @@ public class DailyRewards : MonoBehaviour
         int today = (int)(DateTime.Today.Ticks / TimeSpan.TicksPerDay);
         int lastDay = PlayerPrefs.GetInt(LastDayKey, 0);
         int combo = PlayerPrefs.GetInt(ComboKey, 0);
-        if (lastDay != today)
+        newDay = lastDay != today;
+        if (newDay)
             combo = lastDay == today - 1 ? combo + 1 : 1;
         LoginComboCount = combo;
         PlayerPrefs.SetInt(LastDayKey, today);
         PlayerPrefs.SetInt(ComboKey, combo);
+    }
+
+    /// <summary>The first start of a new login day shows the daily reward window.</summary>
+    private void Start()
+    {
+        if (newDay)
+            Windows.Show(WindowType.DailyRewardWindow, false);
     }
 
     /// <summary>Today's entry; the list starts over after its last day.</summary>

@@ -13,7 +13,7 @@ public static class DataModel
     public const string InventoryKey = "Inventory";
 
     /// <summary>
-    /// Set while GameServerClient registers the player, so a second request waits its turn.
+    /// Set while GameServerClient registers the player; a second request meanwhile answers false.
     /// </summary>
     public static bool isRegistering;
 

@@ -57,6 +57,8 @@ public class GameSingleton : MonoBehaviour
     private void Awake()
     {
         AdjustSound();
+        // The profile is loaded into the pool before a login at start can answer.
+        InstancePool.Add(DataModel.PlayerInfo);
         if (!PlayerPrefs.HasKey(FIRST_LOGIN_KEY))
         {
             PlayerPrefs.SetString(FIRST_LOGIN_KEY, DateTime.Now.ToString());

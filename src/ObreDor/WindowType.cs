@@ -21,6 +21,7 @@ namespace ObreDor
         StartBoostVideoAdWindow,
         VazHowtoGetWindow,
         VipWindow,
-        WaitWindow
+        WaitWindow,
+        DailyRewardWindow
     }
 }

@@ -60,6 +60,7 @@ namespace Game.Tests
                     }
                 }
             }
+            ((System.Collections.IDictionary)typeof(InstancePool).GetField("objects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             foreach (string name in new[] { "windows", "windowsToWait" })
             {
                 object list = typeof(Windows).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);

@@ -47,10 +47,11 @@ namespace Game.Tests
             return rewards;
         }
 
-        /// <summary>The daily reward window and a seven-day calendar, started in the next frame.</summary>
+        /// <summary>The daily reward window's prefab and a seven-day calendar, started in the next frame.</summary>
         private static DailyRewardWindow DailyWindows(out CalendarRewardWindow calendar)
         {
-            DailyRewardWindow window = Add<DailyRewardWindow>();
+            WindowsScene(WindowType.DailyRewardWindow);
+            DailyRewardWindow window = Resources.Load<GameObject>("Windows/DailyRewardWindow").AddComponent<DailyRewardWindow>();
             foreach (string label in new[] { "goldLabel", "premiumGoldLabel" })
             {
                 Field(label).SetValue(window, Add<UILabel>());
@@ -77,8 +78,13 @@ namespace Game.Tests
             Rewards(1, 2);
             DailyRewardWindow window = DailyWindows(out CalendarRewardWindow calendar);
 
-            Frames(1);
+            Frames(2);
+            Windows.GetLastWindow().Hide(0);
+            // Started again the same day.
+            Rewards(-1, 0);
+            Frames(2);
 
+            Assert.Null(Shown());
             Assert.Equal(300, DataModel.PlayerInfo.Gold);
             Assert.Equal("300", ((UILabel)Field("goldLabel").GetValue(window)).text);
             Assert.False(((UISprite)Field("policeTexture").GetValue(window)).gameObject.activeSelf);
@@ -108,7 +114,7 @@ namespace Game.Tests
             Rewards(1, 13);
             DailyRewardWindow window = DailyWindows(out CalendarRewardWindow calendar);
 
-            Frames(1);
+            Frames(2);
 
             UISprite police = (UISprite)Field("policeTexture").GetValue(window);
             Assert.Equal(1400, DataModel.PlayerInfo.Gold);

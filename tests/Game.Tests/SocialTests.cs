@@ -45,6 +45,7 @@ namespace Game.Tests
         /// <summary>The boot scene: leaderboards, then the manager that signs in on Start.</summary>
         private void Boot()
         {
+            Add<GameSingleton>();
             leaderboards = Add<ServerLeaderboards>();
             leaderboards.parseServer = leaderboards.gameObject.AddComponent<ParseServer>();
             Add<SocialNetworkManager>().initOnStart = true;
@@ -139,6 +140,7 @@ namespace Game.Tests
         {
             SignInFb();
             int gold = DataModel.PlayerInfo.Gold;
+            Assert.Equal(15000, gold);
             VkApi.SignInForHost("7");
 
             SocialNetworkManager.ChooseSocialNetwork(SocialNetworkEnum.VK);
