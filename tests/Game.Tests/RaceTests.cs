@@ -170,11 +170,10 @@ namespace Game.Tests
             GameObject go = Resources.Load<GameObject>("Windows/FinishGame");
             GameObject results = EngineHost.NewPrefab("Results");
             results.transform.parent = go.transform;
-            results.AddComponent<DynamicScrollView>().scrollDelegate = results.AddComponent<GameFinishScrollDelegate>();
-            GameObject row = EngineHost.NewPrefab("Row");
-            ScrollItemPropertyView view = Fill(row.AddComponent<ScrollItemPropertyView>());
-            results.GetComponent<GameFinishScrollDelegate>().prefab = view;
-            results.GetComponent<GameFinishScrollDelegate>().restartGO = new GameObject("Restart");
+            GameFinishScrollDelegate list = results.AddComponent<GameFinishScrollDelegate>();
+            results.AddComponent<DynamicScrollView>().scrollDelegate = list;
+            list.prefab = Fill(EngineHost.NewPrefab("Row").AddComponent<ScrollItemPropertyView>());
+            list.restartGO = new GameObject("Restart");
             FinishWindowManager finish = Fill(go.AddComponent<FinishWindowManager>());
             finish.stars = new[] { Add<UISprite>(), Add<UISprite>(), Add<UISprite>() };
             finish.background = new GameObject("Background").transform;
@@ -220,9 +219,11 @@ namespace Game.Tests
             Frames(20);
 
             ScrollItemPropertyView[] rows = list.GetComponentsInChildren<ScrollItemPropertyView>();
+            Assert.Equal(RaceState.Finished, DataModel.RaceManager.CurrentRace.Status);
             Assert.Equal(6, rows.Length);
             Assert.Equal(new[] { "StarsKey", "2", "300" }, new[] { rows[5].captionLabel.text, rows[5].valueLabel.text, rows[5].moneyLabel.text });
             Assert.Equal(2 * 10 + 3 * 5 + 300, DataModel.PlayerInfo.Gold);
+            Assert.Equal(90 + 30, DataModel.PlayerInfo.Exp);
             Assert.False(list.restartGO.activeSelf);
             Assert.Equal(new[] { "Star", null, null }, after15);
             Assert.Equal(new[] { "Star", "Star", null }, finish.stars.Select(s => s.spriteName).ToArray());
