@@ -294,9 +294,6 @@ public class GameAnalyticsEvents
 
     public static void TryToBuyInApp(PurchasableItem item)
     {
-        // Both the attempt and the completed purchase log a Unity transaction, so revenue there
-        // counts attempts too.
-        UnityAnalytics.Transaction(item.Id, item.priceInLocalCurrency, item.isoCurrencySymbol);
         Report("try to buy in-app", new Dictionary<string, object>()
         {
             {"id",item.Id}

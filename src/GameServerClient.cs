@@ -44,8 +44,8 @@ public class GameServerClient
 			try
 			{
 				var response = Json.Deserialize(result.value) as Dictionary<string, object>;
-				info.IsRegistered = true;
-				success = true;
+				success = System.Convert.ToBoolean(response["register"]);
+				info.IsRegistered = success;
 			}
 			catch(System.Exception ex)
 			{

@@ -116,7 +116,7 @@ public class GameSingleton : MonoBehaviour
     private void IntegrateAnalytics()
     {
         UnityAnalytics.StartSDK("YOUR_UNITY_ANALYTICS_PROJECT_ID");
-        GoogleAnalytics.Client.AppVersion = BundleUtilities.BundleIdentifier;
+        GoogleAnalytics.Client.AppVersion = BundleUtilities.BundleVersion;
         GoogleAnalytics.StartTracking();
     }
 

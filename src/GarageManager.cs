@@ -44,7 +44,7 @@ public class GarageManager : MonoBehaviour
 		}
 
 		TextAsset assetsAsset = Resources.Load<TextAsset>("assetscontent");
-		lines = assetsAsset.text.Split('\n');
+		lines = assetsAsset.text.Split('\r', '\n');
 
 		foreach(var a in lines)
 		{

@@ -226,7 +226,7 @@ public class HTTPClient
 			if(!result.HasError)
 			{
 				var response = Json.Deserialize(result.value) as Dictionary<string, object>;
-				if(response.ContainsKey("token")) token = (string)response["token"];		
+				if(response != null && response.ContainsKey("token")) token = (string)response["token"];		
 			}
 
 			callback(token);

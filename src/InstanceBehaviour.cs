@@ -8,6 +8,8 @@ public abstract class InstanceBehaviour : MonoBehaviour, IInstance {
     }
 
     public virtual void OnDestroy() {
-        InstancePool.Remove<InstanceBehaviour>(this);
+        // Only the pooled instance leaves the pool; an ignored second one leaves it in place.
+        if (InstancePool.Get(GetType()) == (object)this)
+            InstancePool.Remove<InstanceBehaviour>(this);
     }
 }

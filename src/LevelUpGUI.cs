@@ -81,7 +81,7 @@ public class LevelUpGUI : MonoBehaviour
 				vl = GameSystem.mapRange( thisLevelXP, nextLevelXP, 0, 1, currentXP );
 				// Scaled by 1/timeScale so the bar moves in real time: at timeScale 0.5 the 1.5 s
 				// tween still takes 1.5 real seconds. Update keeps this in step if timeScale
-				// changes.
+				// changes, and keeps the last scale while the game is paused at 0.
 				twn = HOTween.To(slider, tweenTime, new TweenParms().Prop("value", vl).Ease(EaseType.Linear).TimeScale(1/Time.timeScale));
 			}else
 			{
@@ -99,7 +99,7 @@ public class LevelUpGUI : MonoBehaviour
 
 	void Update()
 	{
-		if (twn != null)
+		if (twn != null && Time.timeScale > 0)
 			twn.timeScale = 1f / Time.timeScale;
 	}
 

@@ -112,13 +112,12 @@ public class Loom : MonoBehaviour
 	/// </summary>
 	public static Thread RunAsync(Action a)
 	{
-		while (numThreads >= maxThreads)
+		// The slot is taken before the check, so concurrent callers can't exceed maxThreads.
+		while (Interlocked.Increment(ref numThreads) > maxThreads)
 		{
+			Interlocked.Decrement(ref numThreads);
 			Thread.Sleep(1);
 		}
-		// The check and the increment are separate, so several callers can pass the wait at once
-		// and exceed maxThreads.
-		Interlocked.Increment(ref numThreads);
 		ThreadPool.QueueUserWorkItem(RunAction, a);
 		return null;
 	}

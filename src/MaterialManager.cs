@@ -147,7 +147,8 @@ public class MaterialManager : MonoBehaviour
 		AddTweener(mat, "colorFresnelScale", "_CFresnel_scale", ref colorFresnelScale);
 		AddTweener(mat, "reflectionPower", "_Reflection_pow", ref reflectionPower);
 		AddTweener(mat, "metallPower", "_Metall_pow", ref metallPower);
-		// Only this tween calls Change on update; it is added last, after the others are created.
+		// Only this tween calls Change on update, so it runs even when the colour stays; it is added
+		// last, after the others are created.
 		AddTweener(mat, "color", "_Color", ref color, true);
 	}
 
@@ -156,8 +157,8 @@ public class MaterialManager : MonoBehaviour
 		if (mat.HasProperty(matName))
 		{
 			Color value = mat.GetColor(matName);
-			// Equal start and target values create no tween.
-			if (prop != value)
+			// Equal start and target values create no tween, except the one that calls Change.
+			if (prop != value || complete)
 			{
 				var tweenParms = new TweenParms().Prop(varName, value).Ease(easeType);
 				if (complete)
@@ -188,10 +189,12 @@ public class MaterialManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Copies the target values into the fields and writes them to the car in one step.
+	/// Stops running tweens, copies the target values into the fields and writes them to the car in
+	/// one step.
 	/// </summary>
 	private void ChangeColorImmediateInstance(CarResources car, Material mat)
 	{
+		KillTweeners();
 		carResources = car;
 		UpdateValues(mat);
 		Change();

@@ -82,12 +82,12 @@ public class PVPGhostPreloader : MonoBehaviour {
 			ObreDor.Social.ParseServer.GetGhostResults(
 				friendsIds, 
 				delegate(List<GhostTime> resultList) {
-					isChallenge = false;
 					// The menu may be destroyed before the reply arrives; Unity's null check on
-					// the destroyed object stops the UI updates.
+					// the destroyed object stops the UI updates and keeps a later challenge's flag.
 					if(LoadingTab == null) {
 						return;
 					}
+					isChallenge = false;
 					LoadingTab.SetActive(false);
 					MainViewTab.SetActive(true);
 					scrollView.Init(resultList);

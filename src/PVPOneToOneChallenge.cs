@@ -65,6 +65,12 @@ public class PVPOneToOneChallenge : MonoBehaviour {
 		
 		social.GetMe(delegate(Result<SocialPlayer> meResult) {
 			var me = meResult.value;
+			// Without the own profile the menu asks for a login again.
+			if(me == null) {
+				LoadingTab.SetActive(false);
+				LoginTab.SetActive(true);
+				return;
+			}
 			var myCarData = DataModel.Inventory.CurrentCar;
 			ParseServer.GetGhostRivals(me.Id,
 			                           myCarData.id,

@@ -50,6 +50,9 @@ public class SuccessFinishVisual : IAnimation
         title.text = Localization.Get(starsCount > 0 ? "FinishedKey" : "FailedKey");
 
 
+        starsEarned = 0;
+        attempts = 0;
+        calledFinish = false;
         if (starsCount > 0)
 		{
             Activate(starsCount, starMission);

@@ -52,7 +52,7 @@ namespace Game.Tests
             Assert.True((DateTime.Now - firstLogin).TotalMinutes < 1);
             Assert.NotNull(UnityAnalytics.ProjectId);
             Assert.True(GoogleAnalytics.IsTracking);
-            Assert.Equal(BundleUtilities.BundleIdentifier, GoogleAnalytics.Client.AppVersion);
+            Assert.Equal(BundleUtilities.BundleVersion, GoogleAnalytics.Client.AppVersion);
 
             PauseManager.setPause(true);
             DataModel.PlayerInfo.Gold = -1;

@@ -166,6 +166,7 @@ namespace Game.Tests
             Paint("ColorGreen", White, 0, 5);
             Paint("ColorFree", White, 0);
             DataModel.Inventory.AddItem(Paint("ColorOwned", White, 0));
+            EngineHost.RegisterResource("assetscontent", new TextAsset("ColorRed\r\nColorBlue\r\n"));
             Garage("ColorGreen", "ColorFree", "ColorOwned");
 
             Open(BuyableItemType.Color);
@@ -237,6 +238,7 @@ namespace Game.Tests
             Car(Inventory.StartCarId, 0);
             var red = Paint("ColorRed", Red, 10);
             Paint("ColorBlue", Blue, 10);
+            Paint("ColorShiny", Blue, 10).material.SetFloat("_SpecPower", 2);
             var texture = new Texture2D(4, 4);
             MyCar.ApplyToSlot(red, true);
             VynilBuyableItemView vinyl = Prefab<VynilBuyableItemView>("VynilDefault");
@@ -262,6 +264,16 @@ namespace Game.Tests
             Frames(10);
             Assert.NotEqual(Blue, blending);
             Assert.NotEqual(Red, blending);
+            Assert.Equal(Blue, car.bodyMaterial.GetColor("_Color"));
+
+            car.bodyMaterial.SetFloat("_SpecPower", 0);
+            GarageManager.Instance.GetItem("ColorShiny", view => view.Preview(car, false));
+            Frames(10);
+            Assert.Equal(2f, car.bodyMaterial.GetFloat("_SpecPower"));
+            GarageManager.Instance.GetItem("ColorRed", view => view.Preview(car, false));
+            Frames(2);
+            GarageManager.Instance.GetItem("ColorBlue", view => view.Preview(car, true));
+            Frames(10);
             Assert.Equal(Blue, car.bodyMaterial.GetColor("_Color"));
         }
 

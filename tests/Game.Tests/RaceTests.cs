@@ -216,6 +216,9 @@ namespace Game.Tests
             list.UpdateView();
             Frames(20);
             bool levelUpShown = finish.LevelUpVfx.activeSelf;
+            PauseManager.setPause(true);
+            Frames(1);
+            PauseManager.setPause(false);
             Frames(20);
 
             ScrollItemPropertyView[] rows = list.GetComponentsInChildren<ScrollItemPropertyView>();
@@ -247,11 +250,17 @@ namespace Game.Tests
 
             Window window = FinishGame(stars);
             Frames(1);
+            SuccessFinishVisual flag = window.GetComponent<SuccessFinishVisual>();
+            int ends = 0;
+            flag.AnimationFinished += a => ends++;
+            flag.StartAnimation();
+            Frames(1);
 
             Assert.Equal(5, window.GetComponentsInChildren<ScrollItemPropertyView>().Length);
             Assert.Equal(500 * paid, DataModel.PlayerInfo.Gold);
             Assert.Equal(5 * paid, DataModel.PlayerInfo.PremiumGold);
             Assert.Equal(paid, MissionManager.Completed);
+            Assert.Equal(1, ends);
             Assert.All(UnityEngine.Cloud.Analytics.UnityAnalytics.Events.Where(e => e.Value.ContainsKey("mission")), e => Assert.Equal(1, e.Value["mission"]));
         }
     }

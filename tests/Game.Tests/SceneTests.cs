@@ -87,6 +87,8 @@ namespace Game.Tests
             Pooled second = Add<Pooled>();
             Pooled held = InstancePool.Get<Pooled>();
 
+            UnityEngine.Object.Destroy(second.gameObject);
+            Assert.Same(first, InstancePool.Get<Pooled>());
             UnityEngine.Object.Destroy(first.gameObject);
 
             Assert.Same(first, held);

@@ -105,6 +105,7 @@ namespace Game.Tests
             Assert.Equal(0, DataModel.PlayerInfo.Gold);
             Assert.True(DataModel.PlayerInfo.PaidOnce);
             Assert.True(Reported("bought in-app"));
+            Assert.Single(UnityAnalytics.Transactions);
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using CodeStage.AntiCheat.ObscuredTypes;
 using com.playGenesis.VkUnityPlugin;
 using Facebook;
@@ -65,16 +64,6 @@ namespace Game.Tests
             for (int i = 0; i < pairs.Length; i += 2)
                 p[(string)pairs[i]] = pairs[i + 1];
             ParseCloud.CallFunctionAsync<object>(function, p).Wait();
-        }
-
-        /// <summary>Lets the cloud's answers come back.</summary>
-        private static void Settle()
-        {
-            for (int i = 0; i < 20; i++)
-            {
-                Frames(1, 0.02f);
-                Thread.Sleep(5);
-            }
         }
 
         /// <summary>A new T whose tab, button and label fields hold new objects; the shown ones start hidden.</summary>
@@ -176,8 +165,7 @@ namespace Game.Tests
             SignInFb("2", "3");
             Dictionary<string, object> prize = null;
 
-            leaderboards.UpdateWeeklyResult(500, null);
-            Settle();
+            Assert.True(Answer<bool>(saved => leaderboards.UpdateWeeklyResult(500, saved)));
             leaderboards.GetWeeklyPrize(result => prize = result.value);
             RunUntil(() => prize != null);
 

@@ -15,7 +15,7 @@ namespace ObreDor.Social
             ParseCloud.CallFunctionAsync<bool>("saveUserGhost", data)
                 .OnMainThread()
                 .Then(t => {
-                    bool result = (t.IsCompleted && t.Result ? true : false);
+                    bool result = (t.IsCompleted && !t.IsFaulted && !t.IsCanceled && t.Result ? true : false);
                     callback.CallCallback(result);
                 });
 		}

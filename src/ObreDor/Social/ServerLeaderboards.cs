@@ -162,8 +162,10 @@ namespace ObreDor.Social
 
         public void UpdateWeeklyResult(int result, Action<bool> callback)
         {
-            // The callback runs in finally, so it fires even if the calls above throw.
+            // Without a login, or if the calls above throw, the callback runs in finally; a started
+            // lookup answers it itself.
             bool updateResult = false;
+            bool pending = false;
             try
             {
                 if (SocialNetworkManager.CurrentSocial.IsLoggedIn)
@@ -171,16 +173,20 @@ namespace ObreDor.Social
                     SocialNetworkManager.CurrentSocial.GetMe(delegate (Result<SocialPlayer> meResult) {
                         if (!meResult.HasError)
                         {
-                            this.parseServer.SaveWeeklyResult(meResult.value.Id, result, obj => updateResult = true);
+                            this.parseServer.SaveWeeklyResult(meResult.value.Id, result, obj => callback.CallCallback<bool>(true));
+                        }
+                        else
+                        {
+                            callback.CallCallback<bool>(false);
                         }
                     }, false);
+                    pending = true;
                 }
             }
             finally
             {
-                // GetMe and the save answer through callbacks, so updateResult can still be false
-                // here even when the save later succeeds.
-                callback.CallCallback<bool>(updateResult);
+                if (!pending)
+                    callback.CallCallback<bool>(updateResult);
             }
         }
 
@@ -194,7 +200,7 @@ namespace ObreDor.Social
             else
             {
                 ISocialNetwork socialNetwork = SocialNetworkManager.CurrentSocial;
-                // When there is no cached player the callback is never called.
+                // Without a cached player the caller gets the same error.
                 if (socialNetwork.GetOfflineMe != null)
                 {
                     string userID = socialNetwork.GetOfflineMe.Id;
@@ -205,6 +211,10 @@ namespace ObreDor.Social
                             this.parseServer.GetWeeklyResult(userID, friendsIds, dict => callback.CallCallback<Result<Dictionary<string, object>>>(new Result<Dictionary<string, object>>(dict, null)));
                         }
                     }, false);
+                }
+                else
+                {
+                    callback.CallCallback<Result<Dictionary<string, object>>>(Result<Dictionary<string, object>>.RaiseError("not connected"));
                 }
             }
         }
