@@ -30,7 +30,6 @@ public class SuccessFinishVisual : IAnimation
 		// Star missions show no star icons, so no stars are revealed for them.
 		starsEarned = starMission ? 0 : starsCount;
 		timer = 0f;
-        calledFinish = false;
 
         FinishCameraEnabler.Instance.Activate();
 	}

@@ -164,7 +164,6 @@ namespace ObreDor.Social
         {
             // Without a login, or if the calls above throw, the callback runs in finally; a started
             // lookup answers it itself.
-            bool updateResult = false;
             bool pending = false;
             try
             {
@@ -186,7 +185,7 @@ namespace ObreDor.Social
             finally
             {
                 if (!pending)
-                    callback.CallCallback<bool>(updateResult);
+                    callback.CallCallback<bool>(false);
             }
         }
 
