@@ -84,8 +84,8 @@ public class AssetsLoader{
 	/// For example, "x_CarAbc.png" gives "CarAbc"; the text must have a '_' followed by a '.'.
 	/// </summary>
 	public static string GetIdFromUrl(string url){
-		var idStartIndex = url.Substring(url.IndexOf( '_' ) + 1);
-		return idStartIndex.Substring(0, idStartIndex.IndexOf( '.' ));
+		var afterUnderscore = url.Substring(url.IndexOf( '_' ) + 1);
+		return afterUnderscore.Substring(0, afterUnderscore.IndexOf( '.' ));
 	}
 	
 	public static string GetFileName(string id, string directory){

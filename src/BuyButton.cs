@@ -74,7 +74,7 @@ public class BuyButton : MonoBehaviour {
         }
 		// Stats always describe a car: the current one for parts, or the selected car.
 		StatsManager.instance.SetParams(car.MaxSpeed, car.Acceleration, car.Transmission, 
-				car.grip, car.Brakes, car.Health, (int)car.rank, car.Nitro);
+				car.grip, car.Brakes, car.Health, car.rank, car.Nitro);
 	}
 	
 	private void UpdateTitle(BuyableItem item){

@@ -35,7 +35,7 @@ public class CarResources : MonoBehaviour {
 		if( bodyRenderer == null ) {
 			var childs = GetComponentsInChildren<Transform>();
 			// Throws if there is no child named "body".
-			bodyRenderer = childs.First(obj => obj.name.Equals("body")).renderer;
+			bodyRenderer = childs.First(child => child.name.Equals("body")).renderer;
 		}
 		for (int i = 0; i < bodyRenderer.materials.Length; i++) {
 			// The last material whose name starts with bodyMaterial's name wins; index 0 if none

@@ -31,8 +31,8 @@ public class GarageCarController : MonoBehaviour
 	
 	public void RevertBack()
 	{
-		CarBuyableItem currentCarId = DataModel.Inventory.CurrentCar;
-		string id = currentCarId.id;
+		CarBuyableItem currentCarItem = DataModel.Inventory.CurrentCar;
+		string id = currentCarItem.id;
 		// The callback may run later, so the player's car settings are captured before the
 		// request.
 		GarageManager.Instance.GetCar(id, delegate(CarBuyableItemView car)
@@ -41,7 +41,7 @@ public class GarageCarController : MonoBehaviour
 			{
 				AssetsLoader.Load(car.Id,  car.CarBuyableItem.prefabName, delegate(CarResources resources)
 				{
-					PreviewCar(car, currentCarId, resources);
+					PreviewCar(car, currentCarItem, resources);
 					GarageTopText.UpdateView(car);
 				});
 			}
@@ -50,12 +50,12 @@ public class GarageCarController : MonoBehaviour
 				// Falls back to this car when the current one can't be resolved, but still applies
 				// the player's own car settings to it.
 				string defaultCarId = "AStar";
-				GarageManager.Instance.GetCar(defaultCarId, delegate(CarBuyableItemView car1)
+				GarageManager.Instance.GetCar(defaultCarId, delegate(CarBuyableItemView defaultCar)
 				{
-					AssetsLoader.Load(car1.Id, car1.CarBuyableItem.prefabName, delegate(CarResources resources)
+					AssetsLoader.Load(defaultCar.Id, defaultCar.CarBuyableItem.prefabName, delegate(CarResources resources)
 					{
-                        PreviewCar(car1, currentCarId, resources);
-						GarageTopText.UpdateView(car1);
+                        PreviewCar(defaultCar, currentCarItem, resources);
+						GarageTopText.UpdateView(defaultCar);
 					});
 				});
 			}

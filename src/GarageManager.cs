@@ -36,33 +36,33 @@ public class GarageManager : MonoBehaviour
 		if(File.Exists(Prefs.ASSETS_FILE_PATH))
 		{
 			lines = File.ReadAllLines(Prefs.ASSETS_FILE_PATH);
-			foreach(var a in lines)
+			foreach(var line in lines)
 			{
-				if(string.IsNullOrEmpty(a.Trim())) continue;
-				if(!items.ContainsKey(a)) items.Add(a, true);
+				if(string.IsNullOrEmpty(line.Trim())) continue;
+				if(!items.ContainsKey(line)) items.Add(line, true);
 			}
 		}
 
 		TextAsset assetsAsset = Resources.Load<TextAsset>("assetscontent");
 		lines = assetsAsset.text.Split('\r', '\n');
 
-		foreach(var a in lines)
+		foreach(var line in lines)
 		{
-			if(string.IsNullOrEmpty(a.Trim())) continue;
-			if(!items.ContainsKey(a)) items.Add(a, true);
+			if(string.IsNullOrEmpty(line.Trim())) continue;
+			if(!items.ContainsKey(line)) items.Add(line, true);
 		}
 
 		buyableItems = items.Keys.ToList();
 		File.WriteAllLines(Prefs.ASSETS_FILE_PATH, buyableItems.ToArray());
 	}
 
-	public void DownloadAndAddNewItem(string url, System.Action OnFinished)
+	public void DownloadAndAddNewItem(string url, System.Action onFinished)
 	{
 		AssetBundleManager.Load(url, (bundle) =>
 		{
 			if(bundle == null)
 			{
-				OnFinished.CallCallback();
+				onFinished.CallCallback();
 				return;
 			}
 				
@@ -70,17 +70,17 @@ public class GarageManager : MonoBehaviour
 
 			if(go == null)
 			{
-				OnFinished.CallCallback();
+				onFinished.CallCallback();
 				return;
 			}
 
-			BuyableItemView bview = go.GetComponent<BuyableItemView>();
+			BuyableItemView itemView = go.GetComponent<BuyableItemView>();
 
-			PlayerPrefs.SetString(bview.Id, url);
+			PlayerPrefs.SetString(itemView.Id, url);
 			PlayerPrefs.SetInt(url, 1);
 
-			IntegrateToBuyableItems(bview.Id);
-			OnFinished.CallCallback();
+			IntegrateToBuyableItems(itemView.Id);
+			onFinished.CallCallback();
 		}, 1);
 	}
 
@@ -122,17 +122,17 @@ public class GarageManager : MonoBehaviour
 	public void GetItems(BuyableItemType type, System.Action<List<BuyableItemView>> callback)
 	{
 		var items = buyableItems.Where((string item) => IsIdOfType(item, type)).ToArray();
-		int cnt = items.Length;
+		int pending = items.Length;
 
 		List<BuyableItemView> result = new List<BuyableItemView>();
 
-		if(cnt == 0)
+		if(pending == 0)
 		{
 			callback.CallCallback(result);
 			return;
 		}
 
-		System.Action<BuyableItemView> helper = (BuyableItemView view) =>
+		System.Action<BuyableItemView> onItemLoaded = (BuyableItemView view) =>
 		{
 			if(view != null)
 			{
@@ -148,13 +148,13 @@ public class GarageManager : MonoBehaviour
 				}
 			}
 
-			cnt--;
-			if(cnt == 0) callback.CallCallback(result);
+			pending--;
+			if(pending == 0) callback.CallCallback(result);
 		};
 
 		foreach(var item in items)
 		{
-			AssetsLoader.Load(item, helper);
+			AssetsLoader.Load(item, onItemLoaded);
 		}
 	}
 

@@ -35,10 +35,10 @@ public class GarageTopText : MonoBehaviour {
 		CarBuyableItem car = inventory.IsCarInInventory(item.Id) ? inventory.GetCar(item.Id) : item.BuyableItem as CarBuyableItem;
 		// Rank 1 maps to tierColors[0], so the array needs at least as many entries as the highest
 		// rank.
-		instance.tierTexture.color = instance.tierColors[(int)car.rank - 1];
+		instance.tierTexture.color = instance.tierColors[car.rank - 1];
 		instance.tierLabel.text = "T" + car.rank;
 
-		instance.UpdateStats(car.MaxSpeed, car.Acceleration, car.Transmission, car.Brakes, car.Health, (int)car.rank);
+		instance.UpdateStats(car.MaxSpeed, car.Acceleration, car.Transmission, car.Brakes, car.Health, car.rank);
 	}
 
 	public void UpdateStats(float maxSpeed, float acceleration, float transmission, float brakes, float health, int rank)
@@ -52,7 +52,7 @@ public class GarageTopText : MonoBehaviour {
 
 	public static void RevertView()
 	{
-		CarBuyableItem currentCarId = DataModel.Inventory.CurrentCar;
-		GarageManager.Instance.GetCar(currentCarId.id, UpdateView);
+		CarBuyableItem currentCar = DataModel.Inventory.CurrentCar;
+		GarageManager.Instance.GetCar(currentCar.id, UpdateView);
 	}
 }

@@ -175,8 +175,7 @@ public class MaterialManager : MonoBehaviour
 			var value = mat.GetFloat(matName);
 			if (value != prop)
 			{
-				Tweener tweener = HOTween.To(this, duration, new TweenParms().Prop(varName, value).Ease(easeType));
-				tweeners.Add(tweener);
+				tweeners.Add(HOTween.To(this, duration, new TweenParms().Prop(varName, value).Ease(easeType)));
 			}
 		}
 	}

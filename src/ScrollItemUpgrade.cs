@@ -8,16 +8,15 @@ public class ScrollItemUpgrade : MonoBehaviour {
 
 	public void Init()
 	{
-		CarBuyableItem currentCarId = DataModel.Inventory.CurrentCar;
+		CarBuyableItem currentCar = DataModel.Inventory.CurrentCar;
 		// The list may come back later; an empty one leaves the view unchanged.
-		GarageManager.Instance.GetItems(currentCarId, itemType, delegate(List<BuyableItemView> list) 
+		GarageManager.Instance.GetItems(currentCar, itemType, delegate(List<BuyableItemView> list) 
 		{
 			if (list.Count == 0)
 				return;
 
 			// The last item of the list is the one shown.
-			BuyableItemView buyableItemView = list.Last();
-			scrollItemView.Init(buyableItemView);
+			scrollItemView.Init(list.Last());
 		});
 	}
 }

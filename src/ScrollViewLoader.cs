@@ -62,11 +62,11 @@ public class ScrollViewLoader : MonoBehaviour
 		// is laid out.
 		gameObject.SetActive(false);
 		Clear();
-		foreach (ScrollItemUpgrade scrollItemView in upgradesRoot.scrollItemViews)
+		foreach (ScrollItemUpgrade upgrade in upgradesRoot.scrollItemViews)
 		{
-			scrollItemView.SetParentAndReset(grid.transform);
-			scrollItemView.Init();
-			currentItems.Add(scrollItemView.scrollItemView);
+			upgrade.SetParentAndReset(grid.transform);
+			upgrade.Init();
+			currentItems.Add(upgrade.scrollItemView);
 		}
 		gameObject.SetActive(true);
 		Reposition();
@@ -87,13 +87,13 @@ public class ScrollViewLoader : MonoBehaviour
 			Transform target = null;
 			foreach (BuyableItemView item in items)
 			{
-				var sItem = MonoBehaviourExt.Instantiate<ScrollItemView>(prefab);
-				currentItems.Add(sItem);
-				sItem.SetParent(gridRoot.transform);
-				sItem.Init(item);
+				var scrollItem = MonoBehaviourExt.Instantiate<ScrollItemView>(prefab);
+				currentItems.Add(scrollItem);
+				scrollItem.SetParent(gridRoot.transform);
+				scrollItem.Init(item);
 				// If several items are installed, the last one is centred.
 				if (carItem.IsInstalled(item.BuyableItem))
-					target = sItem.transform;
+					target = scrollItem.transform;
 			}
 
 			Reposition();
@@ -119,7 +119,7 @@ public class ScrollViewLoader : MonoBehaviour
 	/// <summary>
 	/// Returns -1 when the object is not in the list.
 	/// </summary>
-	private int GetObjectByIndex(GameObject go)
+	private int GetIndexOfObject(GameObject go)
 	{
 		for (int i = 0; i < currentItems.Count; i++)
 		{
@@ -139,7 +139,7 @@ public class ScrollViewLoader : MonoBehaviour
 
 	public void MoveNext(bool forward)
 	{
-		int i = GetObjectByIndex(gridRoot.centeredObject);
+		int i = GetIndexOfObject(gridRoot.centeredObject);
 		if (i == -1)
 			return;
 
