@@ -74,7 +74,7 @@ public class GameServerClient
 			socialId = me.Id;
 		}
 
-		ParseServer.SaveProgresss (PlayerInfo.UID, payload, callback, socialId);
+		ParseServer.SaveProgress (PlayerInfo.UID, payload, callback, socialId);
 	}
 
 	public static void Load(System.Action<string> callback)

@@ -27,9 +27,9 @@ public class PVPChallengeFinishWindow : MonoBehaviour
 
 	public void Init(bool meCrashed, float myTime, PVPData rival)
 	{
-		var me = SocialNetworkManager.CurrentSocial;
-		meView.Init(me.GetOfflineMe);
-		rivalView.Init(me.GetOfflineUser(rival.userId));
+		var social = SocialNetworkManager.CurrentSocial;
+		meView.Init(social.GetOfflineMe);
+		rivalView.Init(social.GetOfflineUser(rival.userId));
 		var result = FinishResult(myTime, meCrashed, rival.finishTime, !rival.finished);
 		var isWinner = result > 0.5f;
 		var ratingDelta = PVPData.CalculateDelta(PVPGhostPreloader.myRating, PVPGhostPreloader.otherRating, result);
@@ -46,7 +46,7 @@ public class PVPChallengeFinishWindow : MonoBehaviour
 		otherRating.text = PVPGhostPreloader.otherRating.ToString();
 		otherRating.color = isWinner ? loseColor : winColor;
 		
-		ParseServer.FinishResults(me.GetOfflineMe.Id, rival.userId, result, null);
+		ParseServer.FinishResults(social.GetOfflineMe.Id, rival.userId, result, null);
 		
 		if(isWinner)
 			meView.myTexture.cachedTransform.localScale = new Vector3(1.1f, 1.1f, 1.1f);

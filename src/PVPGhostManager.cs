@@ -150,8 +150,8 @@ public class PVPData : SerializableClass
 		if(rdelta >= 400)
 			return 0;
 		
-		var dd = (loserRating - winnerRating)*1.0f / 400;
-		var dp = 1.0f / (1 + Mathf.Pow(10,dd));
+		var exponent = (loserRating - winnerRating)*1.0f / 400;
+		var expected = 1.0f / (1 + Mathf.Pow(10,exponent));
 		
 		var koeff = 40f;
 		if(winnerRating > 2400)
@@ -159,7 +159,7 @@ public class PVPData : SerializableClass
 		else if(winnerRating > 2100)
 			koeff = 20f;
 		
-		var delta = koeff*(result - dp);
+		var delta = koeff*(result - expected);
 		return Mathf.RoundToInt(delta);
 	}
 }

@@ -92,11 +92,11 @@ public class PVPGhostPreloader : MonoBehaviour {
 					MainViewTab.SetActive(true);
 					scrollView.Init(resultList);
 					
-					var ids1 = new List<string>();
+					var ghostUserIds = new List<string>();
 					foreach(var ghost in resultList)
-						ids1.Add(ghost.userId);
+						ghostUserIds.Add(ghost.userId);
 					
-					ParseServer.GetUserGhosts(ids1,
+					ParseServer.GetUserGhosts(ghostUserIds,
 					                          delegate(List<PVPData> userGhosts) {
 						if(DisabledStartButton == null) {
 							return;

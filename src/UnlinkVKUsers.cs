@@ -13,9 +13,9 @@ public class UnlinkVKUsers : MonoBehaviour
 		if (!social.IsLoggedIn || social.name != "vk")
 			return;
 
-		List<string> list = WellalorConfig.GetStringList("admins");
+		List<string> admins = WellalorConfig.GetStringList("admins");
 		// Ids listed as admins in the config are never moved.
-		if (list.Contains(com.playGenesis.VkUnityPlugin.VkApi.currentToken.user_id))
+		if (admins.Contains(com.playGenesis.VkUnityPlugin.VkApi.currentToken.user_id))
 			return;
 		
 		string official = WellalorConfig.GetOfficialGroup();

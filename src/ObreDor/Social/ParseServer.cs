@@ -134,8 +134,7 @@ namespace ObreDor.Social
             ParseCloud.CallFunctionAsync<long>("finishChallenge", pars)
                 .OnMainThread()
                 .Then(t => {
-                    var rating = t.Result;
-                    callback.CallCallback(rating);
+                    callback.CallCallback(t.Result);
                 });
 		}
 		
@@ -186,7 +185,7 @@ namespace ObreDor.Social
         }
 		
 		//User Progress
-		public static void SaveProgresss(string id, string userSave, Action<bool> callback, string socialId = null)
+		public static void SaveProgress(string id, string userSave, Action<bool> callback, string socialId = null)
 		{
 			var pars = new Dictionary<string, object>{{"userId", id}, {"save", userSave}, {"socialId", socialId}};
             ParseCloud.CallFunctionAsync<bool>("saveProgress", pars)

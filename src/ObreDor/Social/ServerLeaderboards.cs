@@ -23,7 +23,7 @@ namespace ObreDor.Social
         /// <summary>
         /// Starts with an empty handler so raising the event never meets a null delegate.
         /// </summary>
-        public event Action<ServerLeaderboards> OnLoginComplete = new Action<ServerLeaderboards>(leaderboards => { });
+        public event Action<ServerLeaderboards> OnLoginComplete = leaderboards => { };
 
         public bool Logined { get; private set; }
 
@@ -36,7 +36,7 @@ namespace ObreDor.Social
         {
             // The handler is called once right away so the first network is subscribed without
             // waiting for a change event.
-            SocialNetworkManager.SocialNetworkChanged += new System.Action(this.HandleSocialNetworkChanged);
+            SocialNetworkManager.SocialNetworkChanged += this.HandleSocialNetworkChanged;
             this.HandleSocialNetworkChanged();
         }
 
@@ -58,8 +58,8 @@ namespace ObreDor.Social
             // same network.
             this.Unsubscribe();
             this.currentSocialNetwork = SocialNetworkManager.CurrentSocial;
-            this.currentSocialNetwork.LoggedIn += new System.Action<ISocialNetwork>(this.HandleLogin);
-            this.currentSocialNetwork.LoggedOut += new System.Action<ISocialNetwork>(this.HandleLoggedOut);
+            this.currentSocialNetwork.LoggedIn += this.HandleLogin;
+            this.currentSocialNetwork.LoggedOut += this.HandleLoggedOut;
         }
 
         private void Unsubscribe()
@@ -68,15 +68,15 @@ namespace ObreDor.Social
             {
                 // Removing a freshly built delegate works because delegates to the same method on
                 // the same target compare equal.
-                this.currentSocialNetwork.LoggedIn -= new System.Action<ISocialNetwork>(this.HandleLogin);
-                this.currentSocialNetwork.LoggedOut -= new System.Action<ISocialNetwork>(this.HandleLoggedOut);
+                this.currentSocialNetwork.LoggedIn -= this.HandleLogin;
+                this.currentSocialNetwork.LoggedOut -= this.HandleLoggedOut;
             }
         }
 
         public void OnDestroy()
         {
             this.Unsubscribe();
-            SocialNetworkManager.SocialNetworkChanged -= new System.Action(this.HandleSocialNetworkChanged);
+            SocialNetworkManager.SocialNetworkChanged -= this.HandleSocialNetworkChanged;
             this.RemoveFromPool();
         }
 
@@ -122,9 +122,9 @@ namespace ObreDor.Social
         /// On login the player's row is saved first; the first-login gold and the invite prize are
         /// handled only after that save calls back.
         /// </summary>
-        private void HandleLogin(ISocialNetwork obj)
+        private void HandleLogin(ISocialNetwork network)
         {
-            obj.GetMe(delegate (Result<SocialPlayer> result) {
+            network.GetMe(delegate (Result<SocialPlayer> result) {
                 if (!result.HasError)
                 {
                     PlayerInfo info = InstancePool.Get<PlayerInfo>();
@@ -136,7 +136,7 @@ namespace ObreDor.Social
                         {
                             ObscuredPrefs.SetInt("PARSE_FIRST_TIME", 1);
                             int rewardGold = WellalorConfig.Get<int>("first_login_social_reward", 15000);
-                            info.Gold = (int) (info.Gold + rewardGold);
+                            info.Gold = info.Gold + rewardGold;
                         }
                         ParseServer.GetPrizeForBeingInvited(result.value.Id, delegate (Dictionary<string, object> dictionary) {
                             if ((dictionary != null) && dictionary.ContainsKey("value"))

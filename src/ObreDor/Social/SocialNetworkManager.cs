@@ -40,17 +40,16 @@ namespace ObreDor.Social
 
         public static void ChooseSocialNetwork(SocialNetworkEnum value)
         {
-            SocialNetworkEnum requested = value;
-            if ((requested == SocialNetworkEnum.FB) && (fbSocialNetwork == null))
+            if ((value == SocialNetworkEnum.FB) && (fbSocialNetwork == null))
             {
                 fbSocialNetwork = new FBSocialNetwork();
             }
-            if ((requested == SocialNetworkEnum.VK) && (vkSocialNetwork == null))
+            if ((value == SocialNetworkEnum.VK) && (vkSocialNetwork == null))
             {
                 vkSocialNetwork = new VKSocialNetwork();
             }
             // Any value other than FB selects the VK instance.
-            ISocialNetwork network = (value == SocialNetworkEnum.FB) ? ((ISocialNetwork) fbSocialNetwork) : ((ISocialNetwork) vkSocialNetwork);
+            ISocialNetwork network = (value == SocialNetworkEnum.FB) ? fbSocialNetwork : vkSocialNetwork;
             if (network != currentSocialNetwork)
             {
                 // The choice is saved only when it actually changes the current network.

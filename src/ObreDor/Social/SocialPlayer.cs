@@ -76,9 +76,9 @@ namespace ObreDor.Social
         public void Invite(string text, Action<bool> callback)
         {
             SocialNetworkManager.CurrentSocial.InviteFriend(this, text, delegate (bool success) {
-                string str = UnbiasedTime.NowTime.ToString();
+                string now = UnbiasedTime.NowTime.ToString();
                 // Stores when the invite was answered, whether or not it succeeded.
-                ObscuredPrefs.SetString("invite_friend" + this.Id, str);
+                ObscuredPrefs.SetString("invite_friend" + this.Id, now);
                 callback.CallCallback<bool>(success);
             });
         }
