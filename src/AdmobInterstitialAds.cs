@@ -32,9 +32,8 @@ public class AdmobInterstitialAds : IInterstitialAds {
     }
 
     public void Show(Action callback) {
-        var adMob = interstitial;
         // The callback runs right after Show is called, before the ad is closed.
-        adMob.Show();
+        interstitial.Show();
         CreateAds();
         callback.CallCallback();
     }

@@ -11,7 +11,7 @@ public class CalendarRewardWindow : MonoBehaviour {
         var dailyRewards = DailyRewards.Instance.dailyRewards;
         var comboCount = DailyRewards.Instance.LoginComboCount;
         var dayInWeek = DailyRewards.Instance.dayInWeek;
-        var presentCar = DataModel.Inventory.IsCarInInventory("CarPolice");
+        var hasPoliceCar = DataModel.Inventory.IsCarInInventory("CarPolice");
         // Assumes dailyRewards has at least as many entries as views.
         for (var i = 0; i < views.Length; i++)
         {
@@ -19,7 +19,7 @@ public class CalendarRewardWindow : MonoBehaviour {
             views[i].SetEnabled(i < comboCount);
             // Every dayInWeek-th slot shows its premium reward once the police car is owned,
             // unless it was won this session; a dayInWeek of zero would throw.
-            if ((i + 1) % dayInWeek == 0 && presentCar && !isNewCar)
+            if ((i + 1) % dayInWeek == 0 && hasPoliceCar && !isNewCar)
                 views[i].SetGold((int)dailyRewards[i].premiumReward);
         }
     }

@@ -191,7 +191,7 @@ public class GameAnalyticsEvents
         int difficulty = (int)pick.raceColor * 5 + pick.difficultyStars;
         Report(task, new Dictionary<string, object>(){ 
             {"Type",pick.missionType.ToString()}, 
-            {"Distance",(float)race.Distance}, 
+            {"Distance",race.Distance}, 
             {"Points",(float)race.PointsWithBonus }, 
             {"Difficulty",difficulty} 
         });
@@ -202,7 +202,7 @@ public class GameAnalyticsEvents
         int missionIndex = MissionManager.Instance.FindIndex(pick) + 1;
         Report(task, new Dictionary<string, object>(){  
             {"mission",missionIndex}, 
-            {"Distance",(float)race.Distance}, 
+            {"Distance",race.Distance}, 
             {"Points",(float)race.PointsWithBonus} });
     }
 
@@ -221,12 +221,12 @@ public class GameAnalyticsEvents
         var actionsManager = DataModel.ActionsManager;
         actionsManager.RegisterEvent(UserActionCategory.FaceCrash);
     }
-    public static void ReportСarCrash()
+    public static void ReportCarCrash()
     {
         var actionsManager = DataModel.ActionsManager;
         actionsManager.RegisterEvent(UserActionCategory.Crash);
     }
-    public static void ReportСarCrashNoFuel()
+    public static void ReportCarCrashNoFuel()
     {
         var actionsManager = DataModel.ActionsManager;
         actionsManager.RegisterEvent(UserActionCategory.CrashNoFuel);

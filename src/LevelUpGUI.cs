@@ -17,7 +17,7 @@ public class LevelUpGUI : MonoBehaviour
 	private int newlevel, drawnLevel;
 	private float newLevelXP,ownedXP,newNextLevelXP;
 
-	Tweener twn;
+	Tweener tween;
 
 	/// <summary>
 	/// Refreshed from player data on every enable; instance points at the last enabled one and is
@@ -76,13 +76,13 @@ public class LevelUpGUI : MonoBehaviour
 		{
 			if(!levelup)
 			{
-				float vl;
+				float progress;
 
-				vl = GameSystem.mapRange( thisLevelXP, nextLevelXP, 0, 1, currentXP );
+				progress = GameSystem.mapRange( thisLevelXP, nextLevelXP, 0, 1, currentXP );
 				// Scaled by 1/timeScale so the bar moves in real time: at timeScale 0.5 the 1.5 s
 				// tween still takes 1.5 real seconds. Update keeps this in step if timeScale
 				// changes, and keeps the last scale while the game is paused at 0.
-				twn = HOTween.To(slider, tweenTime, new TweenParms().Prop("value", vl).Ease(EaseType.Linear).TimeScale(1/Time.timeScale));
+				tween = HOTween.To(slider, tweenTime, new TweenParms().Prop("value", progress).Ease(EaseType.Linear).TimeScale(1/Time.timeScale));
 			}else
 			{
 				newlevel = level;
@@ -92,26 +92,26 @@ public class LevelUpGUI : MonoBehaviour
 
 				// Fills to full first; nextLevel then resets to 0 and fills to the progress in the
 				// new level from the stored values.
-				twn = HOTween.To(slider, tweenTime, new TweenParms().Prop("value", 1).Ease(EaseType.Linear).TimeScale(1/Time.timeScale).OnComplete(nextLevel));
+				tween = HOTween.To(slider, tweenTime, new TweenParms().Prop("value", 1).Ease(EaseType.Linear).TimeScale(1/Time.timeScale).OnComplete(nextLevel));
 			}
 		}
 	}
 
 	void Update()
 	{
-		if (twn != null && Time.timeScale > 0)
-			twn.timeScale = 1f / Time.timeScale;
+		if (tween != null && Time.timeScale > 0)
+			tween.timeScale = 1f / Time.timeScale;
 	}
 
 	void nextLevel()
 	{
 		label.text = "Level " + newlevel;
-		twn.Kill ();
+		tween.Kill ();
 		slider.value = 0;
 		levelUpEvent.CallCallback(newlevel);
 
-		float vl = GameSystem.mapRange(newLevelXP, newNextLevelXP, 0, 1, ownedXP );
-		twn = HOTween.To(slider, tweenTime, new TweenParms().Prop("value", vl).Ease(EaseType.Linear).TimeScale(1/Time.timeScale));
+		float progress = GameSystem.mapRange(newLevelXP, newNextLevelXP, 0, 1, ownedXP );
+		tween = HOTween.To(slider, tweenTime, new TweenParms().Prop("value", progress).Ease(EaseType.Linear).TimeScale(1/Time.timeScale));
 
 	}
 

@@ -14,7 +14,7 @@ public class ReviveManager : MonoBehaviour {
 
 	private bool isShown = false;
 
-	private bool waitFlag = false;
+	private bool waitingForContinue = false;
 
 	public static ReviveManager Instance { get; private set; }
 
@@ -40,7 +40,7 @@ public class ReviveManager : MonoBehaviour {
 	public void HideAndShowFinishWindow(bool force = false) {
 		// Ignored while the prompt is not up or an ad is playing, so a timer running out cannot
 		// end the race mid-ad; force overrides both.
-		if( !isShown || waitFlag ) {
+		if( !isShown || waitingForContinue ) {
 			if( !force ) return;
 		}
 		SetOnPlace();
@@ -65,14 +65,14 @@ public class ReviveManager : MonoBehaviour {
 	
 	public void WaitForContinue(){
 		// Blocks HideAndShowFinishWindow until HideAndContinue clears the flag.
-		waitFlag = true;
+		waitingForContinue = true;
 		PauseManager.setPause( false, false );
 	}	
 	
 	public void HideAndContinue(){
 		if( !isShown) return;
 		SetOnPlace();
-		waitFlag = false;
+		waitingForContinue = false;
 	}
 	
 	private void SetOnPlace() {

@@ -15,9 +15,9 @@ public class SuccessFinishVisual : IAnimation
 
 	public FinishWindowManager finishManager;
 
-	private bool go;
+	private bool playing;
 	private float timer;
-	private int attempts;
+	private int starsShown;
     private bool calledFinish;
 
     public UILabel title;
@@ -50,29 +50,29 @@ public class SuccessFinishVisual : IAnimation
 
 
         starsEarned = 0;
-        attempts = 0;
+        starsShown = 0;
         calledFinish = false;
         if (starsCount > 0)
 		{
             Activate(starsCount, starMission);
 		}
-		go = true;
+		playing = true;
 	}
 	
 	private void Update()
 	{
-		if (go == false) return;
+		if (playing == false) return;
 		
 		// Unscaled time keeps the star reveal running while the game is paused.
 		timer += Time.unscaledDeltaTime;
-		if (attempts < starsEarned)
+		if (starsShown < starsEarned)
 		{
 			// With 3 stars, stars appear at about 1, 2 and 3 seconds, then the finish event fires.
 			if (timer >= 1f)
 			{
-				finishManager.SetStar(attempts);
+				finishManager.SetStar(starsShown);
 				timer = 0;
-				attempts++;
+				starsShown++;
 			}
 		}
 		else

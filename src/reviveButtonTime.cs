@@ -56,8 +56,8 @@ public class reviveButtonTime : MonoBehaviour {
 				VideoManager.ShowVideo( ReviveForReason );
 			}
 		} else {
-			ReviveStatus revived = GamePlayManager.instance.ReviveCar ( reason );
-			if ( revived == ReviveStatus.NoGold ) {
+			ReviveStatus status = GamePlayManager.instance.ReviveCar ( reason );
+			if ( status == ReviveStatus.NoGold ) {
 				Windows.Show( WindowType.NotEnoughMoneyOneButton, false );
 			}
 		}

@@ -4,20 +4,20 @@ public class rotate : MonoBehaviour
 {
 	public Vector3 axis;
 	[Range(0,100)] public float Range;
-	float a;
+	float rate;
 	void Start()
 	{
 		if(Range>0)
 		{
 			// Range 50 gives a random rate between -5 and 5.
-			a = Random.Range(-Range,Range)/10;
+			rate = Random.Range(-Range,Range)/10;
 		}
 	}
 	void LateUpdate ()
 	{
 		if(Range>0)
 		{
-			transform.Rotate(axis * a * Time.deltaTime);
+			transform.Rotate(axis * rate * Time.deltaTime);
 		}
 		else
 		{

@@ -76,7 +76,7 @@ public class Window : MonoBehaviourExt
 		{
 			// With no tweener neither animations nor resets run, but hiding still destroys the
 			// window.
-			if ((bool) animationTweener == false)
+			if (!animationTweener)
 				return;
 
 			// Each phase runs across all animations before the next starts. OnStart removes tweens
@@ -127,7 +127,7 @@ public class Window : MonoBehaviourExt
 
 		private void EndAnimation(Window window, bool forward)
 		{
-			if ((bool) animationTweener == false)
+			if (!animationTweener)
 				return;
 
 			if (animate && forward)
@@ -349,9 +349,7 @@ namespace ObreDor
 
 		public static int GetCountCreatedWithPostEffect()
 		{
-			int count = ShownWithPostEffect(null).Count;
-
-			return count;
+			return ShownWithPostEffect(null).Count;
 		}
 
 		public static int GetCountCreated()

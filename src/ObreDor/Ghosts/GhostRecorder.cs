@@ -44,28 +44,28 @@ public class GhostRecorder : MonoBehaviour
 		DataModel.RaceManager.CurrentRace.RaceStatusChanged += HandleRaceStatusChanged;
     }
 
-	private void HandleRaceStatusChanged (Race obj)
+	private void HandleRaceStatusChanged (Race race)
 	{
-		if(obj.Status == RaceState.Paused 
-		   || obj.Status == RaceState.Aborted 
-		   || obj.Status == RaceState.Finished
-		   || obj.Status == RaceState.Killed ) 
+		if(race.Status == RaceState.Paused 
+		   || race.Status == RaceState.Aborted 
+		   || race.Status == RaceState.Finished
+		   || race.Status == RaceState.Killed ) 
 		{
 			countTime = false;
 		}
-		if(obj.Status == RaceState.Starting) 
+		if(race.Status == RaceState.Starting) 
 		{
 			countTime = true;
 		}
 		if(!recording)
 			return;
-		if(obj.Status == RaceState.Finished && !GamePlayManager.instance.IsGameOver())
+		if(race.Status == RaceState.Finished && !GamePlayManager.instance.IsGameOver())
 		{
 			data.finishTime = commontimer;
 			data.crashPosition = transform.position;
 			data.finished = true;
 		}
-		if(obj.Status == RaceState.Killed)
+		if(race.Status == RaceState.Killed)
 		{
 			data.finishTime = 99999;
 			data.crashPosition = transform.position;
